@@ -1,0 +1,43 @@
+using System.Windows;
+
+using DALSAFEN.Eval.Common.ViewModels;
+using DALSAFEN.Eval.Shock.Reports;
+using DALSAFEN.Eval.Shock.Views;
+using DALSAFEN.MVVM;
+
+namespace DALSAFEN.Eval.Shock.ViewModels
+{
+    public class ShockReportsViewModel : ReportsViewModel
+    {
+        public ISyncCommand Matrix { get; }
+        public ResultDetails ResultDetails { get; }
+        public VibratorDetails VibratorDetails { get; }
+        public SystemEvaluation SystemEvaluation { get; }
+
+        protected override string GetReportText()
+        {
+            var reportText = string.Empty;
+            // Only tabs 1 and 4 produce text; any other index yields an empty string.
+            switch (SelectedIndex)
+            {
+                case 1:
+                    reportText = ResultDetails.ToString();
+                    break;
+                case 4:
+                    reportText = SystemEvaluation.ToString();
+                    break;
+            }
+            return reportText;
+        }
+
+        /// <summary>
+        /// Opens the matrix dialog modally for the given shock evaluation.
+        /// </summary>
+        void DoMatrix(ShockViewModel shockViewModel)
+        {
+            var matrixVM = new ShockMatrixViewModel(shockViewModel);
+            var matrixView = new ShockMatrixView(matrixVM);
+            OnShowView(matrixView, true);
+        }
+    }
+}
