@@ -14,4 +14,11 @@ namespace DALSAFEN.MVVM
 
         ICommand Command { get; }
     }
+
+    /// <summary>
+    /// The command taking any object as its parameter.
+    /// </summary>
+    public interface IAsyncCommand : IAsyncCommand<object>
+    {
+    }
 }

@@ -12,4 +12,11 @@ namespace DALSAFEN.MVVM
         bool CanExecute(T parameter);
         ICommand Command { get; }
     }
+
+    /// <summary>
+    /// The command taking any object as its parameter.
+    /// </summary>
+    public interface ISyncCommand : ISyncCommand<object>
+    {
+    }
 }

@@ -93,4 +93,21 @@ namespace DALSAFEN.MVVM.Annotations
             private set { m_formatParameterName = value; }
         }
     }
+
+    /// <summary>
+    /// Indicates that the method raises PropertyChanged for the property named by its argument
+    /// (or by the caller's name when none is given).
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Method)]
+    internal sealed class NotifyPropertyChangedInvocatorAttribute : Attribute
+    {
+        public NotifyPropertyChangedInvocatorAttribute() { }
+
+        public NotifyPropertyChangedInvocatorAttribute([NotNull] string parameterName)
+        {
+            ParameterName = parameterName;
+        }
+
+        public string ParameterName { get; private set; }
+    }
 }
