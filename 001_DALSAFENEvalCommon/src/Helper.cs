@@ -416,7 +416,7 @@ namespace DALSAFEN.Eval.Common
         {
             try
             {
-                using (Process.Start(@"http://requestforlicense/"))
+                using (Process.Start(new ProcessStartInfo(@"http://requestforlicense/") { UseShellExecute = true }))
                 {
                     // Do nothing                            
                 }

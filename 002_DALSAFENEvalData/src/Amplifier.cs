@@ -3,7 +3,7 @@ using System;
 namespace DALSAFEN.Eval.Data
 {
     /// <summary>
-    /// Amplifier ratings scaled from one Amplifiers row to the installed kVA and the chosen output
+    /// Amplifier ratings scaled from one Amplifier row to the installed kVA and the chosen output
     /// tap voltage.
     /// </summary>
     public class Amplifier : SystemDatabase
@@ -62,7 +62,7 @@ namespace DALSAFEN.Eval.Data
 
         private void SelectAmplifier(long amplifierId)
         {
-            var table = Database.GetDataTable(string.Format("SELECT * from Amplifiers Where Id = {0}", amplifierId), false);
+            var table = Database.GetDataTable(string.Format("SELECT * from Amplifier Where AmplifierId = {0}", amplifierId), false);
             LoadData(table);
         }
 

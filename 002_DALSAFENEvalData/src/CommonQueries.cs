@@ -59,8 +59,7 @@ namespace DALSAFEN.Eval.Data
         public ReadOnlyCollection<string> GetVibratorAmplifierList()
         {
             var db = new SQLiteDatabase("Eval.cfg", false);
-            // In SQLite "+" is numeric addition, not concatenation; joining text needs "||".
-            return db.GetListResults("SELECT v.Model + ':' + a.Model FROM Vibrators v INNER JOIN VibratorAmplifierSets va ON v.Id=va.VibratorId INNER JOIN Amplifiers a ON a.Id=va.AmplifierId;", false);
+            return db.GetListResults("SELECT v.Model || ':' || a.Model FROM Vibrators v INNER JOIN VibratorAmplifierSets va ON v.Id=va.VibratorId INNER JOIN Amplifiers a ON a.Id=va.AmplifierId;", false);
         }
         public string GetFrequencyTableName(long vibratorId)
         {
@@ -69,13 +68,13 @@ namespace DALSAFEN.Eval.Data
         }
 
         /// <summary>
-        /// freqTabelName is put into the SQL unescaped as a column prefix, so it must name existing
-        /// &lt;name&gt;_Volts and &lt;name&gt;_Amps columns on Vibrators.
+        /// freqTabelName is put into the SQL unescaped as the table and column prefix, so it must name
+        /// an existing table with Frequency, &lt;name&gt;_Volts and &lt;name&gt;_Amps columns.
         /// </summary>
         public IReadOnlyList<FrequencyData> GetFrequencyData(string freqTabelName)
         {
             var db = new SQLiteDatabase("Eval.cfg", false);
-            System.Data.DataTable table = db.GetDataTable(string.Format("SELECT Frequency as frequency, {0}_Volts as volts, {0}_Amps as amps FROM Vibrators;", freqTabelName), false);
+            System.Data.DataTable table = db.GetDataTable(string.Format("SELECT Frequency as frequency, {0}_Volts as volts, {0}_Amps as amps FROM {0};", freqTabelName), false);
             var result = new List<FrequencyData>();
             foreach (System.Data.DataRow dr in table.Rows)
             {

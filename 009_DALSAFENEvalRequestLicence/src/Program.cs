@@ -55,8 +55,8 @@ internal class Program
                     true))
             {
                 if (Helper.SendAnEMail(
-                        "Licensing info for name: " + Helper.GetUserDisplayName(),
                         "DALSAFEN-NXG Eval",
+                        "Licensing info for name: " + Helper.GetUserDisplayName(),
                         text + Environment.NewLine + ids + Environment.NewLine + output))
                 {
                     Helper.ShowInformation("An email has been sent to DALSAFEN");

@@ -30,6 +30,14 @@ namespace DALSAFEN.Eval.Common.Data
 
             Calculate(testData, armatureMass);
         }
+
+        /// <summary>
+        /// Constructor with a point of the test's frequency table and test save result
+        /// </summary>
+        public ExpandedFrequencyData(FrequencyData frequencyData, TestData testData, double armatureMass)
+            : this(frequencyData.Frequency, frequencyData.Volts, frequencyData.Amps, testData, armatureMass)
+        {
+        }
         #endregion
 
         #region Properties

@@ -55,7 +55,7 @@ namespace DALSAFEN.Eval.Common.ViewModels
             m_graphData = new List<GraphData>(graphData);
             m_plusData = new List<GraphData>();
             m_minusData = new List<GraphData>();
-            DoTolerance("None");
+            DoTolerance("0");
             m_units = units;
         }
 
@@ -70,7 +70,7 @@ namespace DALSAFEN.Eval.Common.ViewModels
             m_envelopeData = new List<GraphData>(series2);
             m_plusData = new List<GraphData>();
             m_minusData = new List<GraphData>();
-            DoTolerance("None");
+            DoTolerance("0");
             m_units = units;
             m_series2Name = name;
         }
@@ -286,7 +286,7 @@ namespace DALSAFEN.Eval.Common.ViewModels
 
         private void DoShowHelp()
         {
-            OnShowInfoMessage(Properties.Resources.I_HelpLogGraph);
+            OnShowInfoMessage(Constants.GraphInteraction);
         }
 
         private void DoGridlines(bool enabled)

@@ -311,8 +311,8 @@ namespace DALSAFEN.Eval.Common.ViewModels
                             // applies.
                             double fullValue = SystemData.Vibrator.FullFieldVelocity / Units.Speed / Math.Sqrt(FieldLevel / 100.0);
                             return (fullValue < limit) ? fullValue : limit;
-                        case ProfileType.Rand:
-                        case ProfileType.StaticCreep:
+                        case ProfileType.Random:
+                        case ProfileType.SoR:
                             double lowValue = SystemData.Vibrator.LowFieldVelocity / Units.Speed / Math.Sqrt(FieldLevel / 100.0);
                             return (lowValue < limit) ? lowValue : limit;
                         case ProfileType.Shock:
@@ -326,8 +326,8 @@ namespace DALSAFEN.Eval.Common.ViewModels
                     case ProfileType.Sine:
                         double sineValue = SystemData.SineVelocity / Units.Speed / Math.Sqrt(FieldLevel / 100.0);
                         return (sineValue < limit) ? sineValue : limit;
-                    case ProfileType.Rand:
-                    case ProfileType.StaticCreep:
+                    case ProfileType.Random:
+                    case ProfileType.SoR:
                         double randValue = SystemData.RandomVelocity / Units.Speed / Math.Sqrt(FieldLevel / 100.0);
                         return (randValue < limit) ? randValue : limit;
                     case ProfileType.Shock:
@@ -376,8 +376,8 @@ namespace DALSAFEN.Eval.Common.ViewModels
                 {
                     case ProfileType.Sine:
                         return SystemData.SineForce / Units.Strength * Math.Sqrt(FieldLevel / 100.0);
-                    case ProfileType.Rand:
-                    case ProfileType.StaticCreep:
+                    case ProfileType.Random:
+                    case ProfileType.SoR:
                         return SystemData.RandomForce / Units.Strength * Math.Sqrt(FieldLevel / 100.0);
                     case ProfileType.Shock:
                         return SystemData.ShockForce / Units.Strength * Math.Sqrt(FieldLevel / 100.0);
@@ -400,8 +400,8 @@ namespace DALSAFEN.Eval.Common.ViewModels
                 {
                     case ProfileType.Sine:
                         return SystemData.SineAcceleration * Units.MpsOrGn;
-                    case ProfileType.Rand:
-                    case ProfileType.StaticCreep:
+                    case ProfileType.Random:
+                    case ProfileType.SoR:
                         return SystemData.RandomAcceleration * Units.MpsOrGn;
                     case ProfileType.Shock:
                         return SystemData.Vibrator.ShockAcceleration * Units.MpsOrGn;
@@ -419,8 +419,8 @@ namespace DALSAFEN.Eval.Common.ViewModels
                 {
                     case ProfileType.Sine:
                         return SystemData.Amplifier.NomSineVolts;
-                    case ProfileType.StaticCreep:
-                    case ProfileType.Rand:
+                    case ProfileType.SoR:
+                    case ProfileType.Random:
                         return SystemData.Amplifier.NomRandomVolts2_3;
                     case ProfileType.Shock:
                         return SystemData.Amplifier.MaxOutputVolts;
@@ -438,8 +438,8 @@ namespace DALSAFEN.Eval.Common.ViewModels
                 {
                     case ProfileType.Sine:
                         return SystemData.Amplifier.MaxSineAmps;
-                    case ProfileType.Rand:
-                    case ProfileType.StaticCreep:
+                    case ProfileType.Random:
+                    case ProfileType.SoR:
                         // For Rand and StaticCreep, the current limit is the smaller of the
                         // amplifier's random rating and the armature's random current rating.
                         double ratedValue = SystemData.Amplifier.MaxRandomAmps;
@@ -477,12 +477,12 @@ namespace DALSAFEN.Eval.Common.ViewModels
 
         protected virtual void DoGuidanceNotes()
         {
-            OnShowInfoMessage(Properties.Resources.GuidinceNotes);
+            OnShowInfoMessage(Constants.GuidanceNotes);
         }
 
         protected virtual void DoShowNotes()
         {
-            OnShowInfoMessage(Properties.Resources.ProductNotes);
+            OnShowInfoMessage(Constants.BasicSteps);
         }
 
         protected virtual void DoSetUnits(string unit)
@@ -531,15 +531,15 @@ namespace DALSAFEN.Eval.Common.ViewModels
                     XElement profile = root?.Element("Profile");
 
                     string sunits = view.GetAttributeValue("Units");
-                    if (sunits.Contains("alaska"))
+                    if (sunits.Contains("Alaska"))
                     {
                         Units.SetToGeneral();
                     }
-                    else if (sunits.Contains("imperial"))
+                    else if (sunits.Contains("Imperial"))
                     {
                         Units.SetToImperial();
                     }
-                    else if (sunits.Contains("si"))
+                    else if (sunits.Contains("SI"))
                     {
                         Units.SetToMetric();
                     }
@@ -675,7 +675,7 @@ namespace DALSAFEN.Eval.Common.ViewModels
             SystemValid = SystemData.DataValid;
 
             // for random profiles add requirement that system be capable of producing non-zero Grms
-            if (ProfileType == ProfileType.Rand || ProfileType == ProfileType.StaticCreep)
+            if (ProfileType == ProfileType.Random || ProfileType == ProfileType.SoR)
             {
                 if (SystemData.RandomAcceleration <= 0.0) SystemValid = false;
             }

@@ -184,7 +184,7 @@ namespace DALSAFEN.Eval.Common.ViewModels
 			var outputs = FrequencyData.Select(pd => new GraphData(pd.Frequency, pd.Amps));
 
 			var viewModel = new LogGraphViewModel(inputs, outputs, "Vibrator Response", new ElectricUnits()) { ShowTolerances = false };
-			OnShowView(new LogGraphView(viewModel), shared: true);
+			OnShowView(new LogGraphView(viewModel), modal: true);
 		}
 	}
 }

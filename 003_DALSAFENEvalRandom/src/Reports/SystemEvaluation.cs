@@ -205,8 +205,8 @@ namespace DALSAFEN.Eval.Random.Reports
         }
 
         /// <summary>
-        /// This is a plain-text version of the report. The Force through Displacement lines pass
-        /// the unit as {0} and the percentage as {1}, so the number appears inside the parentheses.
+        /// This is a plain-text version of the report. The Force through Displacement lines give
+        /// the percentage, then the unit in parentheses.
         /// </summary>
         public override string ToString()
         {
@@ -225,10 +225,10 @@ namespace DALSAFEN.Eval.Random.Reports
                 + "\nPercent Rated Power"
                 + String.Format("\nVoltage: {0} %", VoltagePercent)
                 + String.Format("\nCurrent: {0} %", CurrentPercent)
-                + String.Format("\nForce: {0} % ({1})", Units.Force, ForcePercent)
-                + String.Format("\nVelocity: {0} % ({1})", Units.Velocity, VelocityPercent)
-                + String.Format("\nAcceleration: {0} % ({1})", Units.Acceleration, AccelerationPercent)
-                + String.Format("\nDisplacement: {0} % ({1})", Units.Displacement, DisplacementPercent)
+                + String.Format("\nForce: {0} % ({1})", ForcePercent, Units.Force)
+                + String.Format("\nVelocity: {0} % ({1})", VelocityPercent, Units.Velocity)
+                + String.Format("\nAcceleration: {0} % ({1})", AccelerationPercent, Units.Acceleration)
+                + String.Format("\nDisplacement: {0} % ({1})", DisplacementPercent, Units.Displacement)
                 + "\nErrors: " + ErrorMessage;
         }
     }

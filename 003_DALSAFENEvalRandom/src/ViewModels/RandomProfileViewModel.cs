@@ -421,7 +421,7 @@ namespace DALSAFEN.Eval.Random.ViewModels
             {
                 string txt;
 
-                DialogService service = new DialogService("Import Text Profile File...");
+                DialogService service = new DialogService("Text Profile File (*.txt)|*.txt");
                 if (service.ShowOpenFileDialog(out txt))
                 {
                     // A tab anywhere in the file selects tab-separated input; otherwise commas are
@@ -679,13 +679,13 @@ namespace DALSAFEN.Eval.Random.ViewModels
         {
             if (m_isUnitGn) return;
 
-            // The scale factor depends only on unit conversion, because Acceleration cancels out
-            // in the ratio. If Acceleration is 0, the result is NaN.
-            double factor = Acceleration / Units.Gravity;
+            // The scale factor depends only on the unit conversion, so a profile not yet
+            // calculated converts as well.
+            double factor = 1 / Units.Gravity;
 
             foreach (ProfileData pd in ProfileData)
             {
-                double power = 20 * Math.Log10(factor / (Acceleration));
+                double power = 20 * Math.Log10(factor);
                 pd.PSD = pd.PSD * Math.Pow(10, power / 10);
             }
 
@@ -696,11 +696,11 @@ namespace DALSAFEN.Eval.Random.ViewModels
         {
             if (!m_isUnitGn) return;
 
-            double factor = Acceleration * Units.MpsOrGn;
+            double factor = Units.MpsOrGn;
 
             foreach (ProfileData pd in ProfileData)
             {
-                double power = 20 * Math.Log10(factor / (Acceleration));
+                double power = 20 * Math.Log10(factor);
                 pd.PSD = pd.PSD * Math.Pow(10, power / 10);
             }
 

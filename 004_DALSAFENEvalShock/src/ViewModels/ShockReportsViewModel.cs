@@ -1,6 +1,7 @@
 using System.Windows;
 
 using DALSAFEN.Eval.Common.ViewModels;
+using DALSAFEN.Eval.Data;
 using DALSAFEN.Eval.Shock.Reports;
 using DALSAFEN.Eval.Shock.Views;
 using DALSAFEN.MVVM;
@@ -13,6 +14,15 @@ namespace DALSAFEN.Eval.Shock.ViewModels
         public ResultDetails ResultDetails { get; }
         public VibratorDetails VibratorDetails { get; }
         public SystemEvaluation SystemEvaluation { get; }
+
+        public ShockReportsViewModel(ShockViewModel shockViewModel, SystemData systemData)
+            : base(shockViewModel, systemData)
+        {
+            ResultDetails = new ResultDetails(shockViewModel, systemData);
+            VibratorDetails = new VibratorDetails(shockViewModel, systemData);
+            SystemEvaluation = new SystemEvaluation(shockViewModel, systemData);
+            Matrix = new DelegateCommand(() => DoMatrix(shockViewModel));
+        }
 
         protected override string GetReportText()
         {

@@ -201,13 +201,15 @@ namespace DALSAFEN.Eval.Shock.ViewModels
                     return;
                 }
                 FieldLevel = 100;
+                base.DoReCalculate();
                 var bestVoltage = VoltagePercent;
-                // Steps the field down one percent at a time from 100, stopping at the first level
-                // where voltage rises again or current passes 100%, then steps back one. The floor
-                // is 30%.
+                // Steps the field down one percent at a time from 100, recalculating the
+                // percentages at each level, stopping at the first level where voltage rises again
+                // or current passes 100%, then steps back one. The floor is 30%.
                 while (FieldLevel > 30)
                 {
                     FieldLevel--;
+                    base.DoReCalculate();
                     if (VoltagePercent < bestVoltage)
                     {
                         bestVoltage = VoltagePercent;
@@ -215,6 +217,7 @@ namespace DALSAFEN.Eval.Shock.ViewModels
                     if (VoltagePercent > bestVoltage || CurrentPercent > 100)
                     {
                         FieldLevel++;
+                        base.DoReCalculate();
                         break;
                     }
                 }
@@ -223,6 +226,7 @@ namespace DALSAFEN.Eval.Shock.ViewModels
                 if (VoltagePercent > 110 || CurrentPercent > 110 || FieldLevel > 95)
                 {
                     FieldLevel = 100;
+                    base.DoReCalculate();
                 }
                 OnShowInfoMessage($"Optimal Field Level is {FieldLevel}%");
             }

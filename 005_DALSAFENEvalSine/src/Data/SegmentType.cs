@@ -1,9 +1,6 @@
 using DALSAFEN.Eval.Sine.Data;
 using System.Xml.Schema;
 using System.Windows;
-using DALSAFEN.Common.Utils;
-using DALSAFEN.Common.Utils.Eval;
-using DALSAFEN.Common.Utils.Reflection;
 using DALSAFEN.Eval.Sine.Data;
 
 namespace DALSAFEN.Eval.Sine.Data {

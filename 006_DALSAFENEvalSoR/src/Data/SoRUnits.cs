@@ -14,9 +14,8 @@ namespace DALSAFEN.Eval.SoR.Data
             get{return m_psd;}
             private set
             {
-                // Raises "SoR" rather than "PSD", so bindings listen for that name.
                 m_psd = value;
-                this.OnPropertyChanged("SoR");
+                this.OnPropertyChanged("PSD");
             }
         }
 

@@ -37,15 +37,12 @@ namespace DALSAFEN.Eval.SoR.Data
             this.Acceleration2 = acceleration2;
         }
 
-        /// <summary>
-        /// Change notice goes out as "Frequency", not "Frequency1", so bindings must use that name.
-        /// </summary>
         public double Frequency1
         {
             get { return m_frequency1; }
             set
             {
-                this.SetValue(ref m_frequency1, value, "Frequency");
+                this.SetValue(ref m_frequency1, value, "Frequency1");
                 // An unset or non-positive Frequency2 follows Frequency1 + 1, so the constructor's
                 // order of assignment matters: Frequency1 set to 0 first gives Frequency2 1, then
                 // the passed value replaces it.
@@ -63,14 +60,14 @@ namespace DALSAFEN.Eval.SoR.Data
         }
 
         /// <summary>
-        /// Notifies as "Acceleration"; a non-positive Acceleration2 is pulled up to match.
+        /// A non-positive Acceleration2 is pulled up to match.
         /// </summary>
         public double Acceleration1
         {
             get { return m_acceleration1; }
             set
             {
-                this.SetValue(ref m_acceleration1, value, "Acceleration");
+                this.SetValue(ref m_acceleration1, value, "Acceleration1");
                 if (this.Acceleration2 <= 0)
                 {
                     this.Acceleration2 = this.Acceleration1;

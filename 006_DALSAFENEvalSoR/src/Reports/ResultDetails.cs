@@ -99,7 +99,7 @@ namespace DALSAFEN.Eval.SoR.Reports
         // The low frequency roll-off
         private readonly double fp;
         // Creates the result details from the view model and system data
-        public ResultDetails(SoRViewModel sorViewModel, Data.SystemData systemData)
+        public ResultDetails(SoRViewModel sorViewModel, global::DALSAFEN.Eval.Data.SystemData systemData)
         {
             // Order matters here: OptimumRatio reads AmplifierImpedance and VibratorImpedance, so
             // es and er must be set before eu, and OptimumTap reads OptimumRatio, so eu must be

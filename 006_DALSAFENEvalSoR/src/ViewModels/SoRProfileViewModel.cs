@@ -320,10 +320,10 @@ namespace DALSAFEN.Eval.SoR.ViewModels
             RandomData.Clear();
             SineToneData.Clear();
 
-            // Delimiter and culture are guessed from the whole element text, attributes excluded.
-            // Any '.' anywhere in the row text selects en-US parsing; otherwise de-DE, where ','
-            // is the decimal mark.
-            var delimiter = xml.Value.Contains(';') ? ';' : ',';
+            // Delimiter and culture are guessed from the whole element text, attributes excluded:
+            // a tab (as ToXml writes), else ';', else ','. Any '.' anywhere in the row text selects
+            // en-US parsing; otherwise de-DE, where ',' is the decimal mark.
+            var delimiter = xml.Value.Contains('\t') ? '\t' : xml.Value.Contains(';') ? ';' : ',';
             var provider = CultureInfo.GetCultureInfo(xml.Value.Contains('.') ? "en-US" : "de-DE");
             string line;
 
@@ -332,8 +332,6 @@ namespace DALSAFEN.Eval.SoR.ViewModels
             // numbering drops every later row.
             while ((line = xml.GetChildElementValue("L" + index++)) != null)
             {
-                // Rows written by ToXml are tab-separated, so with ';' or ',' as delimiter the
-                // split can give a single field and the index lookups throw.
                 var values = line.Split(delimiter);
                 // TryParse results are ignored; an unparseable field becomes 0, which
                 // VerifyRandomProfile later rejects as a frequency that does not rise.
@@ -943,13 +941,13 @@ namespace DALSAFEN.Eval.SoR.ViewModels
                 // acceleration unit.
                 narrowResult[i].Acceleration = Math.Pow(((acc / Units.MpsOrGn) * (1.0 / Math.Sqrt(2.0))), 2.0);
 
-                var variance = Math.Pow(Units.Gravity * acc, 2.0);
+                var sineVariance = Math.Pow(Units.Gravity * acc, 2.0);
                 // w = 1/ω²; a single sine has displacement a/ω² and velocity a/ω. This uses only
                 // the frequency of the larger amplitude.
                 var w = Math.Pow((1.0 / (2.0 * Math.PI * fSine)), 2.0);
 
-                narrowResult[i].Displacement = variance * (1.0 / 2.0) * w * w;
-                narrowResult[i].Velocity = variance * (1.0 / 2.0) * w;
+                narrowResult[i].Displacement = sineVariance * (1.0 / 2.0) * w * w;
+                narrowResult[i].Velocity = sineVariance * (1.0 / 2.0) * w;
             }
 
             double displacement;

@@ -1,7 +1,7 @@
 namespace DALSAFEN.Eval.SoR.ViewModels
 {
     using Common.ViewModels;
-    using Data;
+    using global::DALSAFEN.Eval.Data;
     using Reports;
     using SoRReports = global::DALSAFEN.Eval.SoR.Reports;
 

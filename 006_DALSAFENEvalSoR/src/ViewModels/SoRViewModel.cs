@@ -30,7 +30,7 @@ namespace DALSAFEN.Eval.SoR.ViewModels
         /// </summary>
         public SoRViewModel()
         {
-            ProfileType = ProfileType.SOR;
+            ProfileType = ProfileType.SoR;
             ProjectFileFilter = "Shock Project files (*.sr3)|*.sr3|Archived Projects (*.sr3z)|*.sr3z";
             Units = new SoRUnits();
             ProfileViewModel = new SoRProfileViewModel(Units);

@@ -5,9 +5,6 @@ namespace DALSAFEN.Eval.SoR.Views
     using System.Xml.Serialization;
     using global::DALSAFEN.Eval.Common;
     using global::DALSAFEN.Eval.Data;
-    using global::DALSAFEN.Eval.Data.Infrastructure;
-    using global::DALSAFEN.Eval.Data.Model;
-    using global::DALSAFEN.Eval.Utilities;
     using global::DALSAFEN.MVVM;
     using Microsoft.Win32;
     using ViewModels;
@@ -17,6 +14,14 @@ namespace DALSAFEN.Eval.SoR.Views
     /// </summary>
     public partial class SoRView : UserControl
     {
+        /// <summary>
+        /// For the main window's tab, which creates the view in XAML with its own view model.
+        /// </summary>
+        public SoRView()
+            : this(new SoRViewModel())
+        {
+        }
+
         public SoRView(SoRViewModel viewModel)
         {
             this.InitializeComponent();

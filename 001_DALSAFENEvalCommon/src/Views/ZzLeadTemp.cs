@@ -1,0 +1,1 @@
+namespace DALSAFEN.Eval.Common.Views { }
