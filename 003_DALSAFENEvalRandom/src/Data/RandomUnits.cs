@@ -34,9 +34,8 @@ namespace DALSAFEN.Eval.Random.Data
 
         public override void SetToImperial()
         {
-            // The {0} is left in the label as literal text. Nothing fills it in here, so the
-            // imperial title shows "{0}^2/Hz".
-            PSD = "{0}^2/Hz";
+            // Imperial acceleration is shown in gn, as the PSD values are then g^2/Hz.
+            PSD = "gn^2/Hz";
             base.SetToImperial();
             UpdateGraphTracker();
         }

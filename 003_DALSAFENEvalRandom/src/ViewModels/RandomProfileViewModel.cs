@@ -139,8 +139,8 @@ namespace DALSAFEN.Eval.Random.ViewModels
                               "\r\nGrms = " + string.Format("{0:0.00}", Acceleration) + " " + Units.Acceleration +
                               "\r\nGmax = " + string.Format("{0:0.00}", (Acceleration * CrestFactor)) + " " + Units.Acceleration +
                               "\r\n" +
-                              "\r\nVrms = " + string.Format("{0:0.00}", (Velocity / CrestFactor)) + " " + Units.Speed +
-                              "\r\nVmax = " + string.Format("{0:0.00}", Velocity) + " " + Units.Speed +
+                              "\r\nVrms = " + string.Format("{0:0.00}", (Velocity / CrestFactor)) + " " + Units.Velocity +
+                              "\r\nVmax = " + string.Format("{0:0.00}", Velocity) + " " + Units.Velocity +
                               "\r\n" +
                               "\r\nDrms = " + string.Format("{0:0.00}", (Displacement / 2 / CrestFactor)) + " " + Units.PtpDistance +
                               "\r\nDmax = " + string.Format("{0:0.00}", Displacement / 2) + " " + Units.PtpDistance +

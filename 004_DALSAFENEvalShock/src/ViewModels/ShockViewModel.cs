@@ -329,11 +329,6 @@ namespace DALSAFEN.Eval.Shock.ViewModels
             }
         }
 
-        protected override void ExpandTestData()
-        {
-            ExpandedFrequencyData = null;
-        }
-
         protected override void CalculateRequirements()
         {
             if (!SystemValid)

@@ -10,6 +10,13 @@ namespace DALSAFEN.Eval.Shock.Views {
     /// </summary>
     public partial class ShockView : UserControl {
         #region ctor
+        /// <summary>
+        /// The main window's tab creates the view with its own view model.
+        /// </summary>
+        public ShockView()
+            : this(new ShockViewModel()) {
+        }
+
         public ShockView(ShockViewModel viewModel) {
             InitializeComponent();
 

@@ -1,1 +1,0 @@
-namespace DALSAFEN.Eval.Common.Views { }
