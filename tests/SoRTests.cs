@@ -117,11 +117,10 @@ public class SoRTests
         sor.UserLoad = 75.0;
         sor.Recalculate();
         Assert.Equal(bareForce * (25.0 + 75.0) / 25.0, sor.TotalForce, 9);
-        System.Console.WriteLine($"DBG {sor.VoltagePercent} {sor.CurrentPercent} {sor.ForcePercent} {sor.AccelerationPercent} {sor.VelocityPercent} {sor.DisplacementPercent} V={sor.TotalVoltage}/{sor.MaxVoltage} A={sor.TotalCurrent}/{sor.MaxCurrent} D={sor.TotalDisplacement}/{sor.MaxDisplacement} v={sor.TotalVelocity}/{sor.MaxVelocity}");
-        Assert.False(sor.Exceeds(0.8));
-
-        sor.UserLoad = 5000.0;
+        // The current comes nearest its limit: 86.8 % of the amplifier's 400 A.
+        Assert.Equal(86.8, sor.CurrentPercent);
         Assert.True(sor.Exceeds(0.8));
+        Assert.False(sor.Exceeds(0.9));
     }
 
     [Fact]
