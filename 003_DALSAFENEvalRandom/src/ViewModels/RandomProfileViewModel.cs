@@ -162,7 +162,7 @@ namespace DALSAFEN.Eval.Random.ViewModels
             int index = 1;
             foreach (ProfileData d in ProfileData)
             {
-                string psd = string.Format("{0},{1},{2}", d.Frequency, d.PSD, d.Slope);
+                string psd = string.Format(CultureInfo.InvariantCulture, "{0},{1},{2}", d.Frequency, d.PSD, d.Slope);
                 xmlProfile.Add(new XElement("PSD" + index++, psd));
             }
             return xmlProfile;
