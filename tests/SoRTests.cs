@@ -171,7 +171,7 @@ public class SoRTests
         var sor = Evaluated(userLoad: 50.0);
         sor.IsIsolatedTrunnion = false;
         sor.Recalculate();
-        string path = Path.Combine(Path.GetTempPath(), "sor-" + Guid.NewGuid() + ".sr3");
+        string path = Path.Combine(Path.GetTempPath(), "sor-" + Guid.NewGuid() + ".vco");
         try
         {
             sor.ProjectFileName = path;

@@ -11,6 +11,7 @@ namespace DALSAFEN.Eval.Tools
             InitializeComponent();
             DataContext = new MainWindowViewModel();
             ((MainWindowViewModel)DataContext).VisualGrid = VisualGrid;
+            ((MainWindowViewModel)DataContext).ShowMessage += (s, e) => Helper.ShowMessage(e);
             ContentRendered += (s, e) => ((MainWindowViewModel)DataContext).CheckCommandLine();
         }
     }

@@ -1,5 +1,4 @@
 using DALSAFEN.Eval.Common;
-using DALSAFEN.Eval.Common.LocalisationWPF;
 using DALSAFEN.Eval.Common.ViewModels;
 using System;
 using System.IO;
@@ -7,7 +6,6 @@ using System.Windows;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using MVVM = DALSAFEN.MVVM;
-using Localisation = DALSAFEN.Eval.Common.Model.Data.Localisation;
 
 namespace DALSAFEN.Eval.Tools
 {
@@ -85,7 +83,7 @@ namespace DALSAFEN.Eval.Tools
                 ProfileIcon = SelectedViewModel.ProfileType + ".png";
                 Units = SelectedViewModel.Units;
 
-                if (SelectedViewModel.ProfileType == Data.ProfileType.ModifiedBlockAndReferenceSystem )
+                if (SelectedViewModel.ProfileType == Data.ProfileType.SoR )
                     System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(ShowCustomerDisclaimer));
             }
         }
@@ -181,7 +179,7 @@ namespace DALSAFEN.Eval.Tools
         private void ShowCustomerDisclaimer()
         {
             if (SelectedViewModel.IsCustomerVersion)
-                Helper.ShowWarning(Localisation.CustomerVersionWarning);
+                Helper.ShowWarning(Constants.SoRMainDisclaimer);
         }
 
         private void DoCopyView()
@@ -223,7 +221,7 @@ namespace DALSAFEN.Eval.Tools
             }
             catch (Exception exception)
             {
-                OnShowErrorMessage(Strings.WordError + exception.Message);
+                OnShowErrorMessage(Constants.ExportMsWordError + exception.Message);
             }
             finally
             {

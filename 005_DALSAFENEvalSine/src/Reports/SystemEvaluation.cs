@@ -645,7 +645,11 @@ namespace DALSAFEN.Eval.Sine.Data
 
 namespace DALSAFEN.Eval.Sine.Data
 {
-	public class FrequencyValidationRule : ValidationRule
+	/// <summary>
+	/// Holds FrequencyValidationRule's static RequestValue event outside the WPF ValidationRule, so
+	/// the profile view model subscribes to it without loading WPF.
+	/// </summary>
+	public static class FrequencyRequest
 	{
 		/// <summary>
 		/// The static event uses a compare-and-swap loop so that handlers can be added or removed
@@ -656,30 +660,35 @@ namespace DALSAFEN.Eval.Sine.Data
 		{
 			add
 			{
-				EventHandler<EventArgs> eventHandler = FrequencyValidationRule.m_requestValue;
+				EventHandler<EventArgs> eventHandler = FrequencyRequest.m_requestValue;
 				EventHandler<EventArgs> eventHandler2;
 				do
 				{
 					eventHandler2 = eventHandler;
 					EventHandler<EventArgs> value2 = (EventHandler<EventArgs>)Delegate.Combine(eventHandler2, value);
-					eventHandler = Interlocked.CompareExchange<EventHandler<EventArgs>>(ref FrequencyValidationRule.m_requestValue, value2, eventHandler2);
+					eventHandler = Interlocked.CompareExchange<EventHandler<EventArgs>>(ref FrequencyRequest.m_requestValue, value2, eventHandler2);
 				}
 				while (eventHandler != eventHandler2);
 			}
 			remove
 			{
-				EventHandler<EventArgs> eventHandler = FrequencyValidationRule.m_requestValue;
+				EventHandler<EventArgs> eventHandler = FrequencyRequest.m_requestValue;
 				EventHandler<EventArgs> eventHandler2;
 				do
 				{
 					eventHandler2 = eventHandler;
 					EventHandler<EventArgs> value2 = (EventHandler<EventArgs>)Delegate.Remove(eventHandler2, value);
-					eventHandler = Interlocked.CompareExchange<EventHandler<EventArgs>>(ref FrequencyValidationRule.m_requestValue, value2, eventHandler2);
+					eventHandler = Interlocked.CompareExchange<EventHandler<EventArgs>>(ref FrequencyRequest.m_requestValue, value2, eventHandler2);
 				}
 				while (eventHandler != eventHandler2);
 			}
 		}
 
+		internal static EventHandler<EventArgs> m_requestValue;
+	}
+
+	public class FrequencyValidationRule : ValidationRule
+	{
 		public override ValidationResult Validate(object value, CultureInfo cultureInfo)
 		{
 			// This expects a BindingGroup whose first item is a ProfileData. Any other first item
@@ -692,15 +701,13 @@ namespace DALSAFEN.Eval.Sine.Data
 				profileData.Frequency = 0.0;
 				// The handler is read from the field twice here, once in the null check and once
 				// in the call.
-				if (FrequencyValidationRule.m_requestValue != null)
+				if (FrequencyRequest.m_requestValue != null)
 				{
-					FrequencyValidationRule.m_requestValue(this, EventArgs.Empty);
+					FrequencyRequest.m_requestValue(this, EventArgs.Empty);
 				}
 			}
 			return ValidationResult.ValidResult;
 		}
-
-		private static EventHandler<EventArgs> m_requestValue;
 	}
 }
 

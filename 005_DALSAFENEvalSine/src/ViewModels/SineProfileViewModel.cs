@@ -64,7 +64,7 @@ namespace DALSAFEN.Eval.Sine.ViewModels
 
             // The event is static, so every instance of this view model subscribes and
             // recalculates when it is raised.
-            FrequencyValidationRule.RequestValue += new EventHandler<EventArgs>(OnRequestValue);
+            FrequencyRequest.RequestValue += new EventHandler<EventArgs>(OnRequestValue);
         }
 
 

@@ -23,7 +23,7 @@ namespace DALSAFEN.Eval.Sine.ViewModels
 		public SineViewModel()
 		{
 			ProfileType = ProfileType.Sine;
-			ProjectFileFilter = "Sine Files (*.sin)|*.sin";
+			ProjectFileFilter = "Sine Files (*.vto)|*.vto";
 			Units = new SineUnits();
 			ProfileViewModel = new SineProfileViewModel(Units);
 		}

@@ -31,7 +31,7 @@ namespace DALSAFEN.Eval.SoR.ViewModels
         public SoRViewModel()
         {
             ProfileType = ProfileType.SoR;
-            ProjectFileFilter = "Shock Project files (*.sr3)|*.sr3|Archived Projects (*.sr3z)|*.sr3z";
+            ProjectFileFilter = "SoR Project files (*.vco)|*.vco";
             Units = new SoRUnits();
             ProfileViewModel = new SoRProfileViewModel(Units);
             ErrorMessage = "System not defined.";
