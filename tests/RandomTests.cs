@@ -107,6 +107,13 @@ public class RandomTests
         Assert.Equal(Math.Round(tab.TotalForce / 3570.0 * 100.0, 1), tab.ForcePercent);
         Assert.Equal(Math.Round(tab.TotalVoltage / tab.MaxVoltage * 100.0, 1), tab.VoltagePercent);
         Assert.True(tab.TotalCurrent > 0.0 && tab.CurrentPercent > 0.0 && tab.VelocityPercent > 0.0 && tab.DisplacementPercent > 0.0);
+
+        // The limits are worked out when read: each recalculation tells the tab to read them again.
+        var told = new System.Collections.Generic.List<string>();
+        tab.PropertyChanged += (s, e) => told.Add(e.PropertyName);
+        tab.Recalculate();
+        Assert.Contains("MaxForce", told);
+        Assert.Contains("MaxCurrent", told);
     }
 
     [Fact]

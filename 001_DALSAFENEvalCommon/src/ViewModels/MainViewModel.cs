@@ -854,6 +854,11 @@ namespace DALSAFEN.Eval.Common.ViewModels
             {
                 return;
             }
+            // The limits are worked out when read, so the views are told to read them again.
+            foreach (string limit in new[] { nameof(MaxAcceleration), nameof(MaxDisplacement), nameof(MaxVelocity), nameof(MaxVoltage), nameof(MaxCurrent), nameof(MaxForce) })
+            {
+                OnPropertyChanged(limit);
+            }
             // Each value is shown as a percentage of its limit, to one decimal place. A zero limit
             // gives infinity or NaN rather than an exception, because this is double division.
             AccelerationPercent = Math.Round((TotalAcceleration / MaxAcceleration) * 100, 1);

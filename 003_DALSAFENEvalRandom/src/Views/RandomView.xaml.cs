@@ -1,4 +1,3 @@
-using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -32,7 +31,6 @@ namespace DALSAFEN.Eval.Random.Views
             // reference to WPF windows.
             viewModel.ShowView += RandomView_ShowView;
             viewModel.ShowMessage += RandomView_ShowMessage;
-            viewModel.PropertyChanged += RandomView_PropertyChanged;
         }
 
         private void RandomView_ShowView(object sender, ShowViewEventArgs e)
@@ -45,17 +43,6 @@ namespace DALSAFEN.Eval.Random.Views
         private void RandomView_ShowMessage(object sender, ShowMessageEventArgs e)
         {
             Helper.ShowMessage(e);
-        }
-
-        private void RandomView_PropertyChanged(object sender, PropertyChangedEventArgs e)
-        {
-            // The limits are worked out when read and give no notice of their own, so they are read
-            // again whenever the percentages change.
-            if (e.PropertyName != null && e.PropertyName.EndsWith("Percent"))
-            {
-                Percentages.DataContext = null;
-                Percentages.DataContext = m_viewModel;
-            }
         }
 
         private void SystemList_OnSelectionChanged(object sender, SelectionChangedEventArgs e)
