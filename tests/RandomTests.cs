@@ -2,8 +2,6 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Runtime.ExceptionServices;
 using System.Xml.Linq;
 using DALSAFEN.Eval.Data;
 using DALSAFEN.Eval.Random.Data;
@@ -50,26 +48,15 @@ public class RandomTests
         }
     }
 
-    // Runs the method a profile command runs (Execute needs WPF's CommandManager).
     private static void Run(RandomProfileViewModel profile, string method)
     {
-        try
-        {
-            typeof(RandomProfileViewModel).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(profile, null);
-        }
-        catch (TargetInvocationException e)
-        {
-            ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-        }
+        TestSupport.Run(profile, method);
     }
 
-    // A refused profile shows an error or warning message. The message's event arguments hold a WPF
-    // MessageBoxResult, so with WPF absent showing it ends in a FileNotFoundException for
-    // PresentationFramework: that exception is the sign the message was shown.
+    // A refused profile shows an error or warning message.
     private static void AssertRefused(RandomProfileViewModel profile, string method)
     {
-        var e = Record.Exception(() => Run(profile, method));
-        Assert.True(e is FileNotFoundException && e.Message.Contains("PresentationFramework"), "no message shown: " + e);
+        TestSupport.AssertReachesWpf("PresentationFramework", () => Run(profile, method));
         Assert.False(profile.ProfileValid);
     }
 

@@ -64,23 +64,13 @@ public class ShockTests
         return shock;
     }
 
-    // Messages carry a WPF MessageBoxResult, and a command's Execute asks WPF's CommandManager to requery:
-    // with WPF absent both end in a FileNotFoundException for that assembly, the sign they were reached.
-    private static void AssertReachesWpf(string assembly, Action action)
-    {
-        var e = Record.Exception(action);
-        if (e is TargetInvocationException)
-            e = e.InnerException;
-        Assert.True(e is FileNotFoundException && e.Message.Contains(assembly), "not reached: " + e);
-    }
-
     // The matrix constructor ends by running the tab's ReCalculate command (CommandManager, WPF): it is run
     // on an allocated matrix so that what it built before that stays observable.
     private static ShockMatrixViewModel Matrix(Shock shock)
     {
         var matrix = (ShockMatrixViewModel)RuntimeHelpers.GetUninitializedObject(typeof(ShockMatrixViewModel));
         var constructor = typeof(ShockMatrixViewModel).GetConstructor(new[] { typeof(ShockViewModel) });
-        AssertReachesWpf("PresentationCore", () => constructor.Invoke(matrix, new object[] { shock }));
+        TestSupport.AssertReachesWpf("PresentationCore", () => constructor.Invoke(matrix, new object[] { shock }));
         return matrix;
     }
 
@@ -140,7 +130,7 @@ public class ShockTests
         var shock = Evaluated(20, 30, 50);
         Assert.Equal(44.7, shock.VoltagePercent);
 
-        AssertReachesWpf("PresentationFramework", shock.Optimise);
+        TestSupport.AssertReachesWpf("PresentationFramework", shock.Optimise);
 
         Assert.Equal(66, shock.FieldLevel);
         Assert.Equal(44.0, shock.VoltagePercent);
@@ -150,7 +140,7 @@ public class ShockTests
 
         // Without shock coils the field can't be optimised: a message, and the field stays.
         var noCoils = Evaluated(system: "Tremola TS-36");
-        AssertReachesWpf("PresentationFramework", noCoils.Optimise);
+        TestSupport.AssertReachesWpf("PresentationFramework", noCoils.Optimise);
         Assert.Equal(100, noCoils.FieldLevel);
     }
 
@@ -208,7 +198,7 @@ public class ShockTests
         Assert.Equal(11, shock.PulseDuration);
         Assert.Equal(0, shock.UserLoad);
 
-        AssertReachesWpf("PresentationCore", () => matrix.MatrixType = ShockMatrixViewModel.ShockMatrixType.Velocity);
+        TestSupport.AssertReachesWpf("PresentationCore", () => matrix.MatrixType = ShockMatrixViewModel.ShockMatrixType.Velocity);
         Assert.StartsWith("Velocity (m/s)", matrix.MatrixDescription);
         Assert.Equal(50 * G * 0.011 / Math.PI, matrix.MatrixData[10][3], 9);
         // 100 gn for 30 ms is 9.4 m/s, over the 4.5 m/s limit: shown as 0.

@@ -2,8 +2,6 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Runtime.ExceptionServices;
 using System.Xml.Linq;
 using DALSAFEN.Eval.Data;
 using DALSAFEN.Eval.Sine.Data;
@@ -48,25 +46,15 @@ public class SineTests
         }
     }
 
-    // Runs the private method a profile command runs (Execute needs WPF's CommandManager).
     private static void Run(SineProfileViewModel profile, string method)
     {
-        try
-        {
-            typeof(SineProfileViewModel).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(profile, null);
-        }
-        catch (TargetInvocationException e)
-        {
-            ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-        }
+        TestSupport.Run(profile, method);
     }
 
-    // A refused profile shows an error message. Its event arguments hold a WPF MessageBoxResult, so
-    // with WPF absent showing it ends in a FileNotFoundException for PresentationFramework.
+    // A refused profile shows an error message.
     private static void AssertRefused(SineProfileViewModel profile)
     {
-        var e = Record.Exception(() => Run(profile, "DoCalculate"));
-        Assert.True(e is FileNotFoundException && e.Message.Contains("PresentationFramework"), "no message shown: " + e);
+        TestSupport.AssertReachesWpf("PresentationFramework", () => Run(profile, "DoCalculate"));
         Assert.False(profile.ProfileValid);
     }
 

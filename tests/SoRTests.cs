@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Runtime.ExceptionServices;
 using System.Xml.Linq;
 using DALSAFEN.Eval.Data;
 using DALSAFEN.Eval.SoR.Data;
@@ -48,26 +46,15 @@ public class SoRTests
         }
     }
 
-    // Runs the private method a profile command runs (Execute needs WPF's CommandManager).
     private static void Run(SoRProfileViewModel profile, string method, params object[] args)
     {
-        try
-        {
-            typeof(SoRProfileViewModel).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(profile, args);
-        }
-        catch (TargetInvocationException e)
-        {
-            ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-        }
+        TestSupport.Run(profile, method, args);
     }
 
-    // A refused profile shows an error or warning message. The message's event arguments hold a WPF
-    // MessageBoxResult, so with WPF absent showing it ends in a FileNotFoundException for
-    // PresentationFramework: that exception is the sign the message was shown.
+    // A refused profile shows an error or warning message.
     private static void AssertRefused(SoRProfileViewModel profile, string method, params object[] args)
     {
-        var e = Record.Exception(() => Run(profile, method, args));
-        Assert.True(e is FileNotFoundException && e.Message.Contains("PresentationFramework"), "no message shown: " + e);
+        TestSupport.AssertReachesWpf("PresentationFramework", () => Run(profile, method, args));
         Assert.False(profile.ProfileValid);
     }
 
