@@ -28,6 +28,7 @@ public class RandomTests
         public void ToggleDevelopmentMode() { DoToggleDevelopment(); }
         public void Save() { DoSaveProject(); }
         public void Open(string path) { DoOpenProject(path); }
+        public void MaxUserLoad(double fraction) { SearchMaxUserLoad(fraction); }
 
         // What the maximum user load search asks of each trial mass.
         public bool Exceeds(double fraction)
@@ -148,6 +149,13 @@ public class RandomTests
         Assert.False(tab.Exceeds(0.8));
 
         tab.UserLoad = 500.0;
+        Assert.True(tab.Exceeds(0.8));
+
+        // The Maximum User Load search keeps the largest load that passes the chosen fraction.
+        tab.MaxUserLoad(0.8);
+        double found = tab.UserLoad;
+        Assert.False(tab.Exceeds(0.8));
+        tab.UserLoad = found + 0.1;
         Assert.True(tab.Exceeds(0.8));
     }
 

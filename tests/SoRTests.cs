@@ -12,10 +12,11 @@ using Xunit;
 
 // The sine-on-random module (006) through SoRViewModel and SoRProfileViewModel on the shipped system
 // 'Tremola TS-36' (TV-36 vibrator: 25 kg armature, 2200 kg body, 600 kg payload, tested 5 - 2000 Hz;
-// random ratings 70 gn and 3570 kgf), with WPF absent.
+// random ratings 70 gn and 3570 kgf), and 'Tremola TS-120' where the field is lowered, with WPF absent.
 public class SoRTests
 {
     private const string System36 = "Tremola TS-36";
+    private const string System120 = "Tremola TS-120";
 
     // The tab's view model, with the protected methods its commands run.
     private class SoR : SoRViewModel
@@ -24,6 +25,7 @@ public class SoRTests
         public SystemData System { get { return SystemData; } }
         public void Select(string system) { DoSelectSystem(system); }
         public void Recalculate() { DoReCalculate(); }
+        public void FieldChange() { DoFieldChanged(); }
         public void Save() { DoSaveProject(); }
         public void Open(string path) { DoOpenProject(path); }
 
@@ -60,10 +62,10 @@ public class SoRTests
 
     // The TS-36 with an example profile accepted in the profile dialog (OK runs DoCloseView) and taken
     // over as DoDefineProfile does once the dialog has closed.
-    private static SoR Evaluated(string example = "Random", double userLoad = 0.0)
+    private static SoR Evaluated(string example = "Random", double userLoad = 0.0, string system = System36)
     {
         var sor = new SoR();
-        sor.Select(System36);
+        sor.Select(system);
         sor.UserLoad = userLoad;
         Run(sor.Profile, "DoExampleProfile", example);
         Run(sor.Profile, "DoCloseView");
@@ -155,9 +157,10 @@ public class SoRTests
     [Fact]
     public void ProjectFileIsSavedAndReopened()
     {
-        var sor = Evaluated(userLoad: 50.0);
+        var sor = Evaluated(userLoad: 50.0, system: System120);
         sor.IsIsolatedTrunnion = false;
-        sor.Recalculate();
+        sor.FieldLevel = 70;
+        sor.FieldChange();
         string path = Path.Combine(Path.GetTempPath(), "sor-" + Guid.NewGuid() + ".vco");
         try
         {
@@ -171,15 +174,18 @@ public class SoRTests
             reopened.Open(path);
 
             Assert.Equal(path, reopened.ProjectFileName);
-            Assert.Equal(System36, reopened.SystemDescription);
+            Assert.Equal(System120, reopened.SystemDescription);
             Assert.True(reopened.SystemValid && reopened.ProfileValid);
             Assert.Equal(50.0, reopened.UserLoad);
+            Assert.Equal(70, reopened.FieldLevel);
             Assert.False(reopened.IsIsolatedTrunnion);
             Assert.Equal(3.0, reopened.CrestFactor);
             Assert.Equal(24.0, reopened.LfRollOff);
             Assert.Equal(sor.TotalAcceleration, reopened.TotalAcceleration, 9);
             Assert.Equal(sor.TotalDisplacement, reopened.TotalDisplacement, 9);
             Assert.Equal(sor.ForcePercent, reopened.ForcePercent);
+            Assert.Equal(sor.TotalCurrent, reopened.TotalCurrent, 9);
+            Assert.Equal(sor.TotalVoltage, reopened.TotalVoltage, 9);
         }
         finally
         {

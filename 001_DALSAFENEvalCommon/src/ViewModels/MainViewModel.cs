@@ -560,6 +560,7 @@ namespace DALSAFEN.Eval.Common.ViewModels
                     UserLoad = view.GetAttributeValue<double>("UserLoad");
                     // Files without a FieldLevel attribute open at full field, which is 100.
                     FieldLevel = view.GetAttributeValue<int>("FieldLevel", 100);
+                    ExpandTestData();
                     IsIsolatedTrunnion = view.GetAttributeValue<bool>("IsIsolatedTrunnion");
 
                     MassViewModel.FromXml(mass);
@@ -600,42 +601,48 @@ namespace DALSAFEN.Eval.Common.ViewModels
                 {
                     return;
                 }
-                // While Calculating is set, DoReCalculate, DoSelectSystem and DoFieldChanged
-                // return at once. This keeps the UserLoad writes inside the search from starting a
-                // full recalculation on each pass.
-                Calculating = true;
-                // Binary search for the largest payload that stays within the chosen percentage of
-                // every limit. The loop runs 18 times because the bound is inclusive, and each
-                // pass halves the gap between the last passing mass and the last failing mass.
-                // With no passes yet, the first trial is 3276.8.
-                double testMass = 6553.6;
-                double lastMass = 0.0;
-                int maxIterations = 17;
-                for (int i = 0; i <= maxIterations; i++)
-                {
-                    // Lighter trial masses keep more decimals: 3 below 100, 2 below 500, and 1
-                    // from 500 up. The result is rounded before it is tested, so the stored
-                    // UserLoad is exactly the value that was checked.
-                    int roundTo = testMass < 100 ? 3 : testMass < 500 ? 2 : 1;
-                    UserLoad = Math.Round(((testMass - lastMass) / 2) + lastMass, roundTo);
-                    // The fraction is the dialog value divided by 100, so the default of 80 tests
-                    // every quantity against 0.8 of its maximum.
-                    CheckSystemLimits(viewModel.Value / 100.0);
-                    // A failing mass becomes the new upper bound and a passing one the new lower
-                    // bound. After the loop, UserLoad holds the last mass tested, which may be a
-                    // failing one, so the closing DoReCalculate shows its real percentages.
-                    if (LimitExceeded)
-                    {
-                        testMass = UserLoad;
-                    }
-                    else
-                    {
-                        lastMass = UserLoad;
-                    }
-                }
-                Calculating = false;
-                DoReCalculate();
+                SearchMaxUserLoad(viewModel.Value / 100.0);
             }
+        }
+
+        // The search behind the Maximum User Load dialog, at a fraction of every limit.
+        protected void SearchMaxUserLoad(double fraction)
+        {
+            // While Calculating is set, DoReCalculate, DoSelectSystem and DoFieldChanged
+            // return at once. This keeps the UserLoad writes inside the search from starting a
+            // full recalculation on each pass.
+            Calculating = true;
+            // Binary search for the largest payload that stays within the chosen percentage of
+            // every limit. The loop runs 18 times because the bound is inclusive, and each
+            // pass halves the gap between the last passing mass and the last failing mass.
+            // With no passes yet, the first trial is 3276.8.
+            double testMass = 6553.6;
+            double lastMass = 0.0;
+            int maxIterations = 17;
+            for (int i = 0; i <= maxIterations; i++)
+            {
+                // Lighter trial masses keep more decimals: 3 below 100, 2 below 500, and 1
+                // from 500 up. The result is rounded before it is tested, so the stored
+                // UserLoad is exactly the value that was checked.
+                int roundTo = testMass < 100 ? 3 : testMass < 500 ? 2 : 1;
+                UserLoad = Math.Round(((testMass - lastMass) / 2) + lastMass, roundTo);
+                // The fraction is the dialog value divided by 100, so the default of 80 tests
+                // every quantity against 0.8 of its maximum.
+                CheckSystemLimits(fraction);
+                // A failing mass becomes the new upper bound and a passing one the new lower
+                // bound. After the loop, UserLoad is the last passing mass.
+                if (LimitExceeded)
+                {
+                    testMass = UserLoad;
+                }
+                else
+                {
+                    lastMass = UserLoad;
+                }
+            }
+            UserLoad = lastMass;
+            Calculating = false;
+            DoReCalculate();
         }
 
         protected void DoReCalculate()
