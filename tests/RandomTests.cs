@@ -205,6 +205,15 @@ public class RandomTests
         Assert.True(reports.CanDisplayPlot);
         Assert.Same(tab.ExpandedFrequencyData, reports.FrequencyData);
         Assert.Equal("Tremola TV-36 Stinger 5 to 2000 Hz", reports.VibratorDetails.Description);
+
+        // The texts name the load in kg and the field level set, and a failing system's line once.
+        tab = Evaluated(userLoad: 650.0);
+        tab.FieldLevel = 80;
+        reports = new Reports(tab);
+        Assert.Contains("User Load: 650 kg", reports.Text(4));
+        Assert.EndsWith("\nErrors: \nLoad Exceeds Vibrator Max Payload (600)\nSystem Exceeds 80% Power" +
+            "\nSystem will not produce required levels\nField Level < 100%", reports.Text(4));
+        Assert.Contains("(TrunnionType: Isolated, Field_Level: 80%, UserTestLoad: 650, userTestLoad = kg)", reports.Text(1));
     }
 
     [Fact]
@@ -324,7 +333,7 @@ public class RandomTests
         tab.Recalculate();
 
         Assert.Equal("Profile Error: Profile frequencies are outside of the range of the system (5 - 2000 Hz)" + Environment.NewLine +
-            "Profile Error: User Load has exceeded the maximum for the vibrator (600 lbs)", tab.ErrorMessage);
+            "Profile Error: User Load has exceeded the maximum for the vibrator (600 kg)", tab.ErrorMessage);
         Assert.Contains("Load Exceeds Vibrator Max Payload (600)", new Reports(tab).Text(4));
     }
 

@@ -139,7 +139,7 @@ namespace DALSAFEN.Eval.Random.Reports
         {
             return "Vibrator Description: " + VibratorDescription +
                    ", Amplifier Description: " + AmplifierDescription +
-                   ("; (TrunnionType: " + string.Format("{0}, Field_Level: {1}%, UserTestLoad: {2}, userTestLoad = {3}", new object[] {TrunnionType, "0", UserTestLoad, "Pounds"})) +
+                   ("; (TrunnionType: " + string.Format("{0}, Field_Level: {1}%, UserTestLoad: {2}, userTestLoad = {3}", new object[] {TrunnionType, FieldLevel, UserTestLoad, Units.Mass})) +
                    "); Coupling: " + Coupling +
                    ", Tx Ratio: " + TxRatio +
                    "; " +

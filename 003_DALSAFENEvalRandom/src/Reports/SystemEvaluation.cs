@@ -82,17 +82,9 @@ namespace DALSAFEN.Eval.Random.Reports
             // 80 is enough, for example voltage 85% with all others at 50%.
             if (VoltagePercent > 80 || CurrentPercent > 80 || VelocityPercent > 80 || ForcePercent > 80 || AccelerationPercent > 80 || DisplacementPercent > 80)
             {
-                // This only fires when the payload check already failed, so the "will not produce"
-                // line comes before the 80% line.
-                if (ErrorMessage != null)
-                {
-                    _errorMessage += "\nSystem will not produce required levels";
-                }
                 _errorMessage += "\nSystem Exceeds 80% Power";
             }
-            // By this point ErrorMessage is non-null after any payload or power failure. "System
-            // will not produce required levels" can therefore appear twice when both the payload
-            // and the 80% checks fail.
+            // By this point ErrorMessage is non-null after any payload or power failure.
             if (ErrorMessage != null)
             {
                  _errorMessage += "\nSystem will not produce required levels";
@@ -213,7 +205,7 @@ namespace DALSAFEN.Eval.Random.Reports
             return "System Summary"
                 + "\nVibrator: " + VibratorDescription
                 + "\nAmplifier: " + AmplifierDescription
-                + String.Format("\nTrunnion: {0}, User Load: {1} lb", TrunnionType, UserTestLoad)
+                + String.Format("\nTrunnion: {0}, User Load: {1} {2}", TrunnionType, UserTestLoad, Units.Mass)
                 + "\nCoupling: " + Coupling
                 + "\nTx Ratio: " + TxRatio
                 + String.Format("\nProfile RMS Acceleration: {0} {1}", ProfileAcceleration, Units.Acceleration)

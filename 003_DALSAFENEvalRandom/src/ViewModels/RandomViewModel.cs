@@ -115,7 +115,7 @@ namespace DALSAFEN.Eval.Random.ViewModels
             {
                 if (ErrorMessage != null)
                     ErrorMessage += Environment.NewLine;
-                ErrorMessage += string.Format("Profile Error: User Load has exceeded the maximum for the vibrator ({0} lbs)", SystemData.Vibrator.MaxPayLoad);
+                ErrorMessage += string.Format("Profile Error: User Load has exceeded the maximum for the vibrator ({0} {1})", SystemData.Vibrator.MaxPayLoad, Units.Mass);
             }
 
         }
