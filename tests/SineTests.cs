@@ -298,6 +298,13 @@ public class SineTests
         Run(profile, "DoToggleShowAll");
         Assert.Equal(new[] { 0.0, 0.0, 0.0 }, new[] { profile.ProfileData[0].Acceleration, profile.ProfileData[0].Velocity, profile.ProfileData[1].Displacement });
         Assert.Equal(10.0, profile.ProfileData[0].Displacement);
+
+        // An example chosen while all values show, then OK, keeps the example's rows.
+        profile.ShowAllValues = true;
+        Run(profile, "DoToggleShowAll");
+        Run(profile, "DoExampleProfile2");
+        Run(profile, "DoCloseView");
+        Assert.Equal(new[] { 0.2, 0.0, 0.036, 0.0, 0.0 }, profile.ProfileData.Select(row => row.Displacement));
     }
 
     // A row holds one amplitude: entering one clears the other two.

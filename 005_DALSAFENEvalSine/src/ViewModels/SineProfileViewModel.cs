@@ -226,6 +226,7 @@ namespace DALSAFEN.Eval.Sine.ViewModels
             Displacement = 0.0;
             Velocity = 0.0;
             ProfileValid = false;
+            ShowAllValues = false;
         }
         #endregion
 
@@ -236,6 +237,7 @@ namespace DALSAFEN.Eval.Sine.ViewModels
         private void DoExampleProfile1()
         {
             ProfileValid = false;
+            ShowAllValues = false;
             ProfileData.Clear();
             Units.SetToGeneral();
             // The example mixes displacement, velocity and acceleration limits, with frequencies
@@ -255,6 +257,7 @@ namespace DALSAFEN.Eval.Sine.ViewModels
         private void DoExampleProfile2()
         {
             ProfileValid = false;
+            ShowAllValues = false;
             ProfileData.Clear();
             Units.SetToImperial();
             ProfileData.Add(new ProfileData(5, 0, 0, 0.200));
