@@ -98,6 +98,10 @@ public class ShockTests
         Assert.Equal(Math.Round(shock.TotalVoltage / 160 * 100, 1), shock.VoltagePercent);
         Assert.Equal(Math.Round(shock.TotalCurrent / 2000 * 100, 1), shock.CurrentPercent);
         Assert.StartsWith("Displacement: " + shock.TotalDisplacement, shock.Description);
+
+        // The Pre/post duration field is told when a pulse changes it.
+        shock.PrePostPercent = 20;
+        Assert.PropertyChanged(shock, nameof(shock.PrePulseDuration), shock.Define);
     }
 
     [Fact]
@@ -121,6 +125,17 @@ public class ShockTests
         Assert.False(shock.Exceeds(0.8));
         shock.TotalAcceleration = 53;
         Assert.True(shock.Exceeds(0.8));
+
+        // The search ends on the last load that passed (TS-36, 20 gn for 6 ms, at 50 %).
+        var ts36 = Evaluated(20, 6, system: "Tremola TS-36");
+        ts36.CalculateMaxUserLoad(50);
+        Assert.False(ts36.Exceeds(0.5));
+
+        // Velocity is held to the chosen fraction too: 30 gn for 40 ms (200 % pre/post, 60 % field) is at
+        // 83.2 % of the velocity limit, with every other quantity under 80 %.
+        var fast = Evaluated(30, 40, 200);
+        fast.FieldLevel = 60;
+        Assert.True(fast.Exceeds(0.8));
     }
 
     [Fact]
@@ -238,6 +253,13 @@ public class ShockTests
             Assert.False(reopened.IsIsolatedTrunnion);
             Assert.Equal(shock.TotalDisplacement, reopened.TotalDisplacement, 9);
             Assert.Equal(shock.VoltagePercent, reopened.VoltagePercent);
+
+            // An open that fails shows a message (WPF) and then gives the tab back the profile's pulse: the
+            // tab's own, though never saved.
+            var unsaved = Evaluated();
+            TestSupport.AssertReachesWpf("PresentationFramework", () => unsaved.Open(path + ".missing"));
+            var profile = (ShockProfileViewModel)unsaved.ProfileViewModel;
+            Assert.Equal(new[] { 40, 11, 10.0 }, new[] { profile.TotalAcceleration, profile.PulseDuration, profile.PrePostPercent });
         }
         finally
         {

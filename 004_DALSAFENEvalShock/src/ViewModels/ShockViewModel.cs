@@ -19,7 +19,7 @@ namespace DALSAFEN.Eval.Shock.ViewModels
         double m_pulseDuration;
         MainPulse m_mainPulse;
         PrePostPulse m_prePostPulse;
-        public double PrePulseDuration { get; private set; }
+        double m_prePulseDuration;
 
         public ShockViewModel()
         {
@@ -63,6 +63,12 @@ namespace DALSAFEN.Eval.Shock.ViewModels
             set { SetValue(ref m_prePostPulse, value, "PrePostPulse"); }
         }
 
+        public double PrePulseDuration
+        {
+            get { return m_prePulseDuration; }
+            private set { SetValue(ref m_prePulseDuration, value, "PrePulseDuration"); }
+        }
+
         protected override void DoAboutBox()
         {
             var aboutVM = new AboutViewModel(ProfileType);
@@ -101,11 +107,16 @@ namespace DALSAFEN.Eval.Shock.ViewModels
 
         protected override void DoOpenProject(string path)
         {
+            var shockProfile = (ShockProfileViewModel)ProfileViewModel;
+            shockProfile.TotalAcceleration = TotalAcceleration;
+            shockProfile.PulseDuration = PulseDuration;
+            shockProfile.PrePostPercent = PrePostPercent;
+            shockProfile.MainPulse = MainPulse;
+            shockProfile.PrePostPulse = PrePostPulse;
             base.DoOpenProject(path);
             // Suppresses recalculation while the five loaded values are assigned one by one; a
             // single recalculation follows.
             Calculating = true;
-            var shockProfile = (ShockProfileViewModel)ProfileViewModel;
             TotalAcceleration = shockProfile.TotalAcceleration;
             PulseDuration = shockProfile.PulseDuration;
             PrePostPercent = shockProfile.PrePostPercent;
@@ -172,7 +183,7 @@ namespace DALSAFEN.Eval.Shock.ViewModels
                 {
                     // Bisection over acceleration: each pass halves the interval between the last
                     // passing and the last failing value. 17 passes from 1638.4 narrow it to about
-                    // 0.0125, below the 2-digit rounding step.
+                    // 0.0125, just over the 2-digit rounding step.
                     TotalAcceleration = Math.Round((topCurrentPercent - bottomCurrentPercent) / 2 + bottomCurrentPercent, 2);
                     CheckSystemLimits(inputVM.Value / 100.0);
                     if (LimitExceeded)
@@ -184,6 +195,7 @@ namespace DALSAFEN.Eval.Shock.ViewModels
                         bottomCurrentPercent = TotalAcceleration;
                     }
                 }
+                TotalAcceleration = bottomCurrentPercent;
                 Calculating = false;
                 base.DoReCalculate();
             }
@@ -255,6 +267,7 @@ namespace DALSAFEN.Eval.Shock.ViewModels
                         bottomCurrentPercent = UserLoad;
                     }
                 }
+                UserLoad = bottomCurrentPercent;
             }
         }
 
@@ -439,9 +452,7 @@ namespace DALSAFEN.Eval.Shock.ViewModels
             {
                 LimitExceeded = true;
             }
-            // Velocity is compared with the full maximum, not scaled by the percentage like the
-            // other limits.
-            if (TotalVelocity > MaxVelocity)
+            if (TotalVelocity > MaxVelocity * percentage)
             {
                 LimitExceeded = true;
             }
