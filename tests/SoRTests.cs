@@ -122,6 +122,7 @@ public class SoRTests
         string evaluation = reports.Text(4);
         Assert.StartsWith("System Evaluation\r\nVibrator: Tremola TV-36\r\nAmplifier: Tremola TA-40 (40 KVA)", evaluation);
         Assert.Contains("Spectrum: 10 Hz - 2000 Hz", evaluation);
+        Assert.Contains(string.Format("Isolated Trunnion, Test Load {0:N1} kg\r\n", 50.0), evaluation);
         Assert.Contains(string.Format("Accel: gn {0:F2}%", sor.AccelerationPercent), evaluation);
 
         string details = reports.Text(1);
@@ -135,6 +136,10 @@ public class SoRTests
         Assert.Equal(string.Empty, reports.Text(2));
         Assert.False(reports.CanStoreReport);
         Assert.Equal("Tremola TV-36 from 5 to 2000 Hz", reports.VibratorDetails.Description);
+
+        // A load above the payload rating is named in the same unit.
+        sor.UserLoad = 700.0;
+        Assert.Contains("Maximum Test Load 600 kg Exceeded\r\n", new Reports(sor).Text(4));
     }
 
     [Fact]
@@ -195,16 +200,18 @@ public class SoRTests
 
     // ---- the rules beneath them ----
 
-    // The highest tone must start more than the frequency delta below the top of the random band.
+    // The highest tone must end more than the frequency delta below the top of the random band,
+    // a swept tone as well.
     [Theory]
-    [InlineData(1997.0, 2.5, true)]
-    [InlineData(1997.5, 2.5, false)]
-    [InlineData(1996.0, 5.0, false)]
-    public void TonesMustStayWithinTheRandomBand(double toneStart, double frequencyDelta, bool accepted)
+    [InlineData(1996.0, 1997.0, 2.5, true)]
+    [InlineData(1996.5, 1997.5, 2.5, false)]
+    [InlineData(1995.0, 1996.0, 5.0, false)]
+    [InlineData(1000.0, 2600.0, 2.5, false)]
+    public void TonesMustStayWithinTheRandomBand(double toneStart, double toneEnd, double frequencyDelta, bool accepted)
     {
         var profile = Evaluated().Profile;
         var last = profile.SineToneData.Last();
-        last.Frequency2 = toneStart + 1.0;
+        last.Frequency2 = toneEnd;
         last.Frequency1 = toneStart;
         profile.FrequencyDelta = frequencyDelta;
 
@@ -306,7 +313,8 @@ public class SoRTests
         Assert.True(reopened.ProfileValid);
     }
 
-    // The grid columns bind Frequency1 and Acceleration1, and the PSD header binds PSD.
+    // The grid columns bind Frequency1 and Acceleration1, and the PSD header binds PSD. A unit switch
+    // converts the PSDs by the unit factor, also with no result (Clear on the tones, one typed in).
     [Fact]
     public void ChangeNoticesNameTheBoundProperties()
     {
@@ -317,9 +325,14 @@ public class SoRTests
         tone.Acceleration1 = 4.0;
         Assert.Equal(new[] { "Frequency1", "Acceleration1" }, names);
 
-        var units = Evaluated().Units;
+        var sor = Evaluated();
+        Run(sor.Profile, "DoClearProfile");
+        sor.Profile.SineToneData[0] = new ToneProfileData(100.0, 5.0);
+        var psds = sor.Profile.RandomData.Select(d => d.PSD).ToList();
+        var units = sor.Units;
         units.PropertyChanged += (s, e) => names.Add(e.PropertyName);
         units.SetToMetric();
         Assert.Contains("PSD", names);
+        Assert.All(sor.Profile.RandomData.Zip(psds), p => Assert.Equal(9.80665 * 9.80665, p.First.PSD / p.Second, 9));
     }
 }

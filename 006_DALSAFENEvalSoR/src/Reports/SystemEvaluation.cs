@@ -83,7 +83,7 @@ namespace DALSAFEN.Eval.SoR.Reports
             {
                 // ErrorMessage is still null here, and concatenating null yields an empty string,
                 // so this line starts the message.
-                gr = ErrorMessage + $"Maximum Test Load {systemData.Vibrator.MaxPayLoad} Pounds Exceeded\r\n";
+                gr = ErrorMessage + $"Maximum Test Load {systemData.Vibrator.MaxPayLoad} {Units.Mass} Exceeded\r\n";
             }
 
             // These properties read fields set just above, so the percentages must be assigned
@@ -180,7 +180,7 @@ namespace DALSAFEN.Eval.SoR.Reports
             => "System Evaluation\r\n" +
                $"Vibrator: {VibratorDescription}\r\n" +
                $"Amplifier: {AmplifierDescription}\r\n" +
-               $"{string.Format( "{0}{1}{2:N1}{3}\r\n", TrunnionType, ", Test Load ", UserTestLoad, " lb" )}" +
+               $"{string.Format( "{0}{1}{2:N1} {3}\r\n", TrunnionType, ", Test Load ", UserTestLoad, Units.Mass )}" +
                $"{Coupling}\r\n" +
                $"{TxRatio}\r\n" +
                $"{string.Format( "{0}{1:F2} {2}{3}", "Profile: ", ProfileAcceleration, Units.Acceleration, "\r\n" )}" +

@@ -66,7 +66,7 @@ namespace DALSAFEN.Eval.SoR.ViewModels
             m_plus3dB = new DelegateCommand(DoPlus3dB, () => RandomNotSineTone);
             m_minus3dB = new DelegateCommand(DoMinus3dB, () => RandomNotSineTone);
             m_setPsd = new DelegateCommand(DoSetPSD, () => RandomNotSineTone);
-            m_setProfile = new DelegateCommand(() => UseAdvancedProfile = true, () => !RandomNotSineTone);
+            m_setProfile = new DelegateCommand(() => UseAdvancedProfile = !UseAdvancedProfile, () => !RandomNotSineTone);
 
             UseAdvancedProfile = false;
             RandomNotSineTone = true;
@@ -823,10 +823,10 @@ namespace DALSAFEN.Eval.SoR.ViewModels
                 priorFreq2 = d.Frequency2;
             }
 
-            var maxSine = SineToneData.Max(x => x.Frequency1);
+            var maxSine = SineToneData.Max(x => x.Frequency2);
             var maxRandom = RandomData.Max(x => x.Frequency);
-            // The highest tone start must sit more than FrequencyDelta below the top random
-            // frequency. Example: random top 2000 Hz with Δf 2.5 allows starts below 1997.5 Hz.
+            // The highest tone end must sit more than FrequencyDelta below the top random
+            // frequency. Example: random top 2000 Hz with Δf 2.5 allows ends below 1997.5 Hz.
             if (maxSine >= maxRandom - FrequencyDelta)
             {
                 OnShowErrorMessage("Sine Cut Off Frequency cannot be above the random profile.");
@@ -1080,12 +1080,12 @@ namespace DALSAFEN.Eval.SoR.ViewModels
             {
                 return;
             }
-            // Rescaling by a ratio squared turns PSD units from (m/s²)²/Hz into g²/Hz; the ratio
-            // simplifies to 1/g. This depends on Acceleration not being 0, which would give NaN.
-            var value = Acceleration / Units.Gravity;
+            // Rescaling by the unit factor squared turns PSD units from (m/s²)²/Hz into g²/Hz, so a
+            // profile not yet calculated converts as well.
+            var value = 1.0 / Units.Gravity;
             foreach (var d in RandomData)
             {
-                var delta = 20.0 * Math.Log10(value / Acceleration);
+                var delta = 20.0 * Math.Log10(value);
                 d.PSD = d.PSD * Math.Pow(10.0, delta / 10.0);
             }
             foreach (var d in SineToneData)
@@ -1104,10 +1104,10 @@ namespace DALSAFEN.Eval.SoR.ViewModels
             {
                 return;
             }
-            var value = Acceleration * Units.MpsOrGn;
+            var value = Units.MpsOrGn;
             foreach (var d in RandomData)
             {
-                var delta = 20.0 * Math.Log10(value / Acceleration);
+                var delta = 20.0 * Math.Log10(value);
                 d.PSD = d.PSD * Math.Pow(10.0, delta / 10.0);
             }
             foreach (var d in SineToneData)
