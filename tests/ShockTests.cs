@@ -118,13 +118,13 @@ public class ShockTests
         shock.UserLoad = load + 0.1;
         Assert.True(shock.Exceeds(0.8));
 
-        // Maximum Acceleration asks for its percentage in a dialog (WPF) and then bisects the acceleration
-        // on the same test: at 80 % the voltage, 60.9 % at 40 gn, trips between 52 and 53 gn.
-        shock.UserLoad = 0;
-        shock.TotalAcceleration = 52;
-        Assert.False(shock.Exceeds(0.8));
-        shock.TotalAcceleration = 53;
-        Assert.True(shock.Exceeds(0.8));
+        // Maximum Acceleration bisects the acceleration on the same test and keeps the last that passed
+        // (TS-36, 3 ms, 10 % pre/post, at 80 %).
+        var hammer = Evaluated(40, 3, system: "Tremola TS-36");
+        hammer.CalculateMaxAcceleration(80);
+        Assert.False(hammer.Exceeds(0.8));
+        hammer.TotalAcceleration += 0.1;
+        Assert.True(hammer.Exceeds(0.8));
 
         // The search ends on the last load that passed (TS-36, 20 gn for 6 ms, at 50 %).
         var ts36 = Evaluated(20, 6, system: "Tremola TS-36");

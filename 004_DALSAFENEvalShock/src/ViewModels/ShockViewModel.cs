@@ -172,33 +172,38 @@ namespace DALSAFEN.Eval.Shock.ViewModels
                 OnShowView(inputView, true);
                 if (inputVM.Cancelled)
                     return;
-                // Calculating stays true across the loop so setting TotalAcceleration repeatedly
-                // does not trigger a full recalculation each time.
-                Calculating = true;
-                // Upper bound of the search; accelerations above this are never tried, and the
-                // result settles just under the first value that trips a limit.
-                double topCurrentPercent = 1638.4;
-                double bottomCurrentPercent = 0;
-                for (var cnt = 0; cnt <= 16; cnt++)
-                {
-                    // Bisection over acceleration: each pass halves the interval between the last
-                    // passing and the last failing value. 17 passes from 1638.4 narrow it to about
-                    // 0.0125, just over the 2-digit rounding step.
-                    TotalAcceleration = Math.Round((topCurrentPercent - bottomCurrentPercent) / 2 + bottomCurrentPercent, 2);
-                    CheckSystemLimits(inputVM.Value / 100.0);
-                    if (LimitExceeded)
-                    {
-                        topCurrentPercent = TotalAcceleration;
-                    }
-                    else
-                    {
-                        bottomCurrentPercent = TotalAcceleration;
-                    }
-                }
-                TotalAcceleration = bottomCurrentPercent;
-                Calculating = false;
-                base.DoReCalculate();
+                CalculateMaxAcceleration(inputVM.Value);
             }
+        }
+
+        internal void CalculateMaxAcceleration(double percentage)
+        {
+            // Calculating stays true across the loop so setting TotalAcceleration repeatedly
+            // does not trigger a full recalculation each time.
+            Calculating = true;
+            // Upper bound of the search; accelerations above this are never tried, and the
+            // result settles just under the first value that trips a limit.
+            double topCurrentPercent = 1638.4;
+            double bottomCurrentPercent = 0;
+            for (var cnt = 0; cnt <= 16; cnt++)
+            {
+                // Bisection over acceleration: each pass halves the interval between the last
+                // passing and the last failing value. 17 passes from 1638.4 narrow it to about
+                // 0.0125, just over the 2-digit rounding step.
+                TotalAcceleration = Math.Round((topCurrentPercent - bottomCurrentPercent) / 2 + bottomCurrentPercent, 2);
+                CheckSystemLimits(percentage / 100.0);
+                if (LimitExceeded)
+                {
+                    topCurrentPercent = TotalAcceleration;
+                }
+                else
+                {
+                    bottomCurrentPercent = TotalAcceleration;
+                }
+            }
+            TotalAcceleration = bottomCurrentPercent;
+            Calculating = false;
+            base.DoReCalculate();
         }
 
         protected void DoOptimalField()
