@@ -152,7 +152,7 @@ namespace DALSAFEN.WPF.Styles
                 }
                 // The shell opens the link with the default program. If that fails, the exception
                 // is swallowed and the event stays unhandled.
-                Process.Start(new ProcessStartInfo(link));
+                Process.Start(new ProcessStartInfo(link) { UseShellExecute = true });
                 e.Handled = true;
             }
             catch (SystemException)

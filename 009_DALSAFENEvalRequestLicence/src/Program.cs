@@ -33,10 +33,17 @@ internal class Program
             };
 
             // If nvidia-smi cannot be started, Process.Start throws Win32Exception, which is a
-            // SystemException. The catch below then shows the error and no request is produced.
-            using var process = Process.Start(psi);
-            // The output is read fully before use. It is null only if no process was returned.
-            var output = process?.StandardOutput.ReadToEnd();
+            // SystemException. The request then goes on without its output.
+            string output = null;
+            try
+            {
+                using var process = Process.Start(psi);
+                // The output is read fully before use. It is null only if no process was returned.
+                output = process?.StandardOutput.ReadToEnd();
+            }
+            catch (SystemException)
+            {
+            }
             var ids = string.Join(",", Helper.GetHostIDs(true));
 
             // GetLicenceRequestType creates the marker file, so building this text changes the
@@ -72,9 +79,9 @@ internal class Program
                 var info = "Licensing info for name: " + Helper.GetUserDisplayName() +
                            Environment.NewLine + Environment.NewLine + text + Environment.NewLine + ids + Environment.NewLine + output;
                 // This overwrites any earlier request file on the desktop.
-                File.WriteAllText(
-                    Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory), "DALSAFEN-NXG-LicenseRequest.txt"), info);
-                Helper.ShowInformation("made copy to your desktop", "File is here");
+                var path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory), "DALSAFEN-NXG-LicenseRequest.txt");
+                File.WriteAllText(path, info);
+                Helper.ShowInformation("made copy to your desktop", path);
             }
         }
         catch (SystemException ex)
@@ -99,14 +106,14 @@ internal class Program
             }
 
             // if the file does not exist, this seems to be the first licence request, so it is the eval licence
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
             File.Create(file).Close();
             File.SetAttributes(file, File.GetAttributes(file) | FileAttributes.Hidden);
             return "EVAL";
         }
         catch (SystemException)
         {
-            // Any file-system failure lands here, including a missing Gardetec folder, since
-            // File.Create does not create directories.
+            // Any file-system failure lands here.
             return "No File";
         }
     }
