@@ -85,34 +85,19 @@ namespace DALSAFEN.Eval.Shock.ViewModels
 
         protected override void DoSaveProject()
         {
-            var shockProfile = (ShockProfileViewModel)ProfileViewModel;
-            shockProfile.TotalAcceleration = TotalAcceleration;
-            shockProfile.PulseDuration = PulseDuration;
-            shockProfile.PrePostPercent = PrePostPercent;
-            shockProfile.MainPulse = MainPulse;
-            shockProfile.PrePostPulse = PrePostPulse;
+            PulseToProfile();
             base.DoSaveProject();
         }
 
         protected override void DoSaveProjectAs()
         {
-            var shockProfile = (ShockProfileViewModel)ProfileViewModel;
-            shockProfile.TotalAcceleration = TotalAcceleration;
-            shockProfile.PulseDuration = PulseDuration;
-            shockProfile.PrePostPercent = PrePostPercent;
-            shockProfile.MainPulse = MainPulse;
-            shockProfile.PrePostPulse = PrePostPulse;
+            PulseToProfile();
             base.DoSaveProjectAs();
         }
 
         protected override void DoOpenProject(string path)
         {
-            var shockProfile = (ShockProfileViewModel)ProfileViewModel;
-            shockProfile.TotalAcceleration = TotalAcceleration;
-            shockProfile.PulseDuration = PulseDuration;
-            shockProfile.PrePostPercent = PrePostPercent;
-            shockProfile.MainPulse = MainPulse;
-            shockProfile.PrePostPulse = PrePostPulse;
+            var shockProfile = PulseToProfile();
             base.DoOpenProject(path);
             // Suppresses recalculation while the five loaded values are assigned one by one; a
             // single recalculation follows.
@@ -128,6 +113,19 @@ namespace DALSAFEN.Eval.Shock.ViewModels
             ProfileValid = (TotalAcceleration >= 1) && (PulseDuration >= 1) && (PrePostPercent >= 1);
             Calculating = false;
             base.DoReCalculate();
+        }
+
+        // Puts the tab's pulse into the profile view model, which the project file is written from
+        // and read into.
+        private ShockProfileViewModel PulseToProfile()
+        {
+            var shockProfile = (ShockProfileViewModel)ProfileViewModel;
+            shockProfile.TotalAcceleration = TotalAcceleration;
+            shockProfile.PulseDuration = PulseDuration;
+            shockProfile.PrePostPercent = PrePostPercent;
+            shockProfile.MainPulse = MainPulse;
+            shockProfile.PrePostPulse = PrePostPulse;
+            return shockProfile;
         }
 
         protected override void DoDefineProfile()
