@@ -102,6 +102,15 @@ public class RandomTests
         tab.Recalculate();
         Assert.Contains("MaxForce", told);
         Assert.Contains("MaxCurrent", told);
+
+        // A segment rising 3 dB/octave (the PSD doubling with the frequency) adds its velocity,
+        // (g/2π)²·p1/f1·ln(f1/f0).
+        profile.UseLfRollOff = false;
+        profile.ProfileData.Clear();
+        profile.ProfileData.Add(new ProfileData(10.0, 0.01));
+        profile.ProfileData.Add(new ProfileData(20.0, 0.02));
+        Run(profile, "DoCalculate");
+        Assert.Equal(3.0 * 9.80665 / (2.0 * Math.PI) * Math.Sqrt(0.001 * Math.Log(2.0)), profile.Velocity, 9);
     }
 
     [Fact]

@@ -275,6 +275,12 @@ namespace DALSAFEN.Eval.Random.ViewModels
 
         private void DoSetPSD()
         {
+            // The current Grms is worked out from the rows as they stand, so the ratio below never
+            // divides by a profile not yet calculated.
+            DoCalculate();
+            if (!ProfileValid)
+                return;
+
             InputViewModel vm = new InputViewModel("Use G'rms " + Units.Acceleration + " as Input");
 
             OnShowView(new InputView(vm), true);
@@ -283,8 +289,7 @@ namespace DALSAFEN.Eval.Random.ViewModels
             foreach (ProfileData d in ProfileData)
             {
                 // Every row is scaled by the same factor (target/current)² to reach the requested
-                // Grms, since PSD scales with the square of the level. If the current Acceleration
-                // is 0, the ratio becomes infinite.
+                // Grms, since PSD scales with the square of the level.
                 double db = 20 * Math.Log10(vm.Value / (Acceleration));
                 d.PSD = d.PSD * Math.Pow(10, db / 10);
             }
@@ -439,6 +444,8 @@ namespace DALSAFEN.Eval.Random.ViewModels
                         if (l == string.Empty) continue;
 
                         string[] line = l.Split(delimiter);
+                        // A line without a second field (blank or a single column) holds no row.
+                        if (line.Length < 2) continue;
                         double.TryParse(line[0], NumberStyles.Float, inv, out double f);
                         double.TryParse(line[1], NumberStyles.Float, inv, out double p);
                         ProfileData.Add(new ProfileData(f, p));
@@ -529,13 +536,13 @@ namespace DALSAFEN.Eval.Random.ViewModels
                                    ((Math.Log(p1 / p0) / Math.Log(10)) / (Math.Log(f1 / f0) / Math.Log(10))) /
                                     (10 * (Math.Log(2) / Math.Log(10)))) + -1);
 
-                // A zero exponent would divide by zero in the integral below. 1e-20 stands in for
-                // zero so the closed form still holds.
-                if (slopeVal.Equals(0.0))
-                    slopeVal = 1e-20;
-
+                // A zero exponent would divide by zero in the integral below, so its limit,
+                // p1/f1·ln(f1/f0), is taken instead.
                 //G^2 Value
-                v2 += b * ((p1 * Math.Pow(f1, -1) / slopeVal) * (1 - Math.Pow((f0 / f1), slopeVal)));
+                if (slopeVal.Equals(0.0))
+                    v2 += b * (p1 * Math.Pow(f1, -1) * Math.Log(f1 / f0));
+                else
+                    v2 += b * ((p1 * Math.Pow(f1, -1) / slopeVal) * (1 - Math.Pow((f0 / f1), slopeVal)));
 
                 //G'^2 Value
                 double slopeCalcVal = (1 + (Math.Log(p1 / p0) / Math.Log(f1 / f0)));
@@ -558,8 +565,9 @@ namespace DALSAFEN.Eval.Random.ViewModels
                 //D'^2 Value
                 double slopeMaxVal = (slopeRegVal / (10 * Math.Log10(2)) - 3);
                 if (slopeMaxVal.Equals(0.0))
-                    slopeMaxVal = 1e-20;
-                d2 += a0 * ((p1 * Math.Pow(f1, -3) / slopeMaxVal) * (1 - Math.Pow((f0 / f1), slopeMaxVal)));
+                    d2 += a0 * (p1 * Math.Pow(f1, -3) * Math.Log(f1 / f0));
+                else
+                    d2 += a0 * ((p1 * Math.Pow(f1, -3) / slopeMaxVal) * (1 - Math.Pow((f0 / f1), slopeMaxVal)));
             }
 
             //Final Displacement Calculations
