@@ -95,6 +95,16 @@ public class SoRTests
         Assert.Equal(Math.Round(sor.TotalForce / 3570.0 * 100.0, 1), sor.ForcePercent);
         Assert.True(sor.TotalCurrent > 0.0 && sor.TotalVoltage > 0.0 && sor.CurrentPercent > 0.0 && sor.VoltagePercent > 0.0);
         Assert.Equal(profile.ExpectedResult.Displacement * (1.0 + 25.0 / 2200.0), sor.TotalDisplacement, 9);
+
+        // A random segment rising 3 dB/octave adds its velocity, (g/2π)²·psd2/f2·ln(f2/f1), beside a
+        // flat one's (g/2π)²·psd/f1·(1 - f1/f2).
+        profile.UseLfRollOff = false;
+        profile.RandomData.Clear();
+        profile.RandomData.Add(new RandomProfileData(10.0, 0.01));
+        profile.RandomData.Add(new RandomProfileData(20.0, 0.02));
+        profile.RandomData.Add(new RandomProfileData(2000.0, 0.02));
+        Run(profile, "DoCalculate");
+        Assert.Equal(9.80665 / (2.0 * Math.PI) * Math.Sqrt(0.001 * Math.Log(2.0) + 0.00099), profile.BroadbandResult.Velocity, 9);
     }
 
     [Fact]
@@ -267,6 +277,24 @@ public class SoRTests
             case "zero psd": profile.RandomData[1].PSD = 0.0; break;
             case "roll-off": profile.LfRollOff = 6.0; break;
             case "crest factor": profile.CrestFactor = 13.0; break;
+        }
+        AssertRefused(profile, "DoCalculate");
+    }
+
+    // Both calculations read both tables, so whichever shows, a blank tone or an empty table is refused.
+    [Theory]
+    [InlineData(true, "blank tone")]
+    [InlineData(true, "no tones")]
+    [InlineData(false, "no random rows")]
+    public void BothTablesAreCheckedWhicheverShows(bool randomShows, string fault)
+    {
+        var profile = Evaluated().Profile;
+        profile.RandomNotSineTone = randomShows;
+        switch (fault)
+        {
+            case "blank tone": profile.SineToneData.Add(new ToneProfileData()); break;
+            case "no tones": profile.SineToneData.Clear(); break;
+            case "no random rows": profile.RandomData.Clear(); break;
         }
         AssertRefused(profile, "DoCalculate");
     }

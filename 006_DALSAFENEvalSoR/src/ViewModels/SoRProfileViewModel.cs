@@ -471,6 +471,13 @@ namespace DALSAFEN.Eval.SoR.ViewModels
 
         private void DoSetPSD()
         {
+            // The overall RMS is worked out from the random rows as they stand, so the ratio below
+            // never divides by a profile not yet calculated.
+            if (!VerifyRandomProfile())
+            {
+                return;
+            }
+            CalculateBroadband();
             var psdVm = new InputViewModel("Define New Overall PSD (" + Units.Acceleration + ")");
             OnShowView(new InputView(psdVm), true);
             if (psdVm.Cancelled)
@@ -480,8 +487,7 @@ namespace DALSAFEN.Eval.SoR.ViewModels
             foreach (var d in RandomData)
             {
                 // Scales every PSD by (target/current)², the square of the RMS ratio, with the
-                // overall RMS taken from the last calculated Acceleration. If Acceleration is 0
-                // the ratio is infinite, and every PSD becomes infinite or NaN.
+                // overall RMS taken from the Acceleration just calculated.
                 var delta = 20.0 * Math.Log10(psdVm.Value / Acceleration);
                 d.PSD = d.PSD * Math.Pow(10.0, delta / 10.0);
             }
@@ -643,6 +649,11 @@ namespace DALSAFEN.Eval.SoR.ViewModels
                         if (line != string.Empty)
                         {
                             var values = line.Split(delimiter);
+                            // A line without a second field (blank or a single column) holds no row.
+                            if (values.Length < 2)
+                            {
+                                continue;
+                            }
                             double.TryParse(values[0], NumberStyles.Float, provider, out double frequency);
                             double.TryParse(values[1], NumberStyles.Float, provider, out double psd);
                             RandomData.Add(new RandomProfileData(frequency, psd));
@@ -703,10 +714,11 @@ namespace DALSAFEN.Eval.SoR.ViewModels
             {
                 return;
             }
-            // Only the side being shown is checked here; VerifyProfile checks both.
+            // Both calculations read both tables, so both are checked, the random one first as
+            // the tone check reads its top frequency; unlike VerifyProfile, the shown side stays.
             if (RandomNotSineTone)
             {
-                if (!VerifyRandomProfile())
+                if (!VerifyRandomProfile() || !VerifySineToneProfile())
                 {
                     return;
                 }
@@ -715,7 +727,7 @@ namespace DALSAFEN.Eval.SoR.ViewModels
             }
             else
             {
-                if (!VerifySineToneProfile())
+                if (!VerifyRandomProfile() || !VerifySineToneProfile())
                 {
                     return;
                 }
@@ -868,14 +880,16 @@ namespace DALSAFEN.Eval.SoR.ViewModels
                 // This is the log-log PSD slope minus 1, the exponent of the velocity integral
                 // over one segment.
                 var index = 10.0 * (Math.Log(2.0) / Math.Log(10.0)) * (Math.Log(psd2 / psd1) / Math.Log(10.0)) / (Math.Log(f2 / f1) / Math.Log(10.0)) / (10.0 * (Math.Log(2.0) / Math.Log(10.0))) + (-1.0);
-                // Exponents of exactly 0 are nudged to a tiny value to avoid dividing by zero.
-                // Only the variance term has an exact logarithmic branch.
+                // An exponent of exactly 0 would divide by zero, so its limit, psd2/f2·ln(f2/f1),
+                // is taken instead, as in the variance term.
                 if (index.Equals(0.0))
                 {
-                    index = 0.000000000000000000001;
+                    velocity = velocity + Beta * ((psd2 * (Math.Pow(f2, -1.0))) * Math.Log(f2 / f1));
                 }
-
-                velocity = velocity + Beta * ((psd2 * (Math.Pow(f2, -1.0))) / index) * (1 - (Math.Pow((f1 / f2), index)));
+                else
+                {
+                    velocity = velocity + Beta * ((psd2 * (Math.Pow(f2, -1.0))) / index) * (1 - (Math.Pow((f1 / f2), index)));
+                }
 
                 var n = 1.0 + (Math.Log(psd2 / psd1) / Math.Log(f2 / f1));
                 if (n.Equals(0.0))
@@ -895,10 +909,12 @@ namespace DALSAFEN.Eval.SoR.ViewModels
 
                 if (o.Equals(0.0))
                 {
-                    o = 0.000000000000000000001;
+                    displacement = displacement + grms * ((psd2 * Math.Pow(f2, -3.0)) * Math.Log(f2 / f1));
                 }
-
-                displacement = displacement + grms * ((psd2 * Math.Pow(f2, -3.0)) / o) * (1 - (Math.Pow((f1 / f2), o)));
+                else
+                {
+                    displacement = displacement + grms * ((psd2 * Math.Pow(f2, -3.0)) / o) * (1 - (Math.Pow((f1 / f2), o)));
+                }
             }
 
             // The 1e3 factor scales displacement before dividing by Units.Distance; narrowband

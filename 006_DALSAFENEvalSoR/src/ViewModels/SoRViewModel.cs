@@ -138,7 +138,7 @@ namespace DALSAFEN.Eval.SoR.ViewModels
             // Each failed check appends its text, separated from the one before by a blank line.
             // Only when none fails is the success text set.
             if (profileMinFreq < minFreq || profileMaxFreq > maxFreq)
-                ErrorMessage = string.Format("The profile exceeds the system capability.\n\nProfile range = {0:0.0} - {1:0.00} Hz.", minFreq, maxFreq);
+                ErrorMessage = string.Format("The profile exceeds the system capability.\n\nProfile range = {0:0.0} - {1:0.00} Hz.", profileMinFreq, profileMaxFreq);
             if (AllowFieldAdjust && FieldLevel < 100)
             {
                 if (ErrorMessage != null)
