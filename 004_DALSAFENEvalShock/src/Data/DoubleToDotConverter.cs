@@ -16,10 +16,10 @@ namespace DALSAFEN.Eval.Shock.Data
             if (value == null)
                 return DependencyProperty.UnsetValue;
 
-            // The cast throws if the bound value is not a boxed double. The "n3" format uses the
-            // current thread culture, not the culture parameter, so the separators depend on the
-            // machine.
-            return (double) value > 0.025 ? $".{value:n3}" : "0";
+            // The cast throws if the bound value is not a boxed double. The ".000" format drops the
+            // leading zero and uses the current thread culture, not the culture parameter, so the
+            // separator depends on the machine.
+            return (double) value > 0.025 ? ((double) value).ToString(".000") : "0";
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

@@ -164,7 +164,7 @@ namespace DALSAFEN.Eval.Shock.Reports
                        (!ShockViewModel.IsCustomerVersion ? string.Format("[Vibrator impedance]      : {0:0.0} \u03A9{1}{2:0.0}{3}", VibratorImpedance, ",\tOPTIMUM TAP setting = ", OptimumTap, " Volts") : "") +
                        (!ShockViewModel.IsCustomerVersion ? string.Format("\r\n[Amplifier impedance]     : {0:0.0} \u03A9{1}{2:0.0}{3}", AmplifierImpedance, ",\tOPTIMUM RATIO = ", OptimumRatio, "") : "") +
                        "\r\n\r\nINSTANTANEOUS PARAMETERS:\r\n" +
-                       string.Format("{0}{1:0.}{2}{3:0.}{4}", "\t[AREA] : Required = ", RequiredAmps, ", Available = ", AvailableAmps, "\tAmps") +
+                       string.Format("{0}{1:0.}{2}{3:0.}{4}", "\t[CURRENT] : Required = ", RequiredAmps, ", Available = ", AvailableAmps, "\tAmps") +
                        string.Format("{0}{1:0.}{2}{3:0.}{4}", "\r\n\t[VOLTAGE] : Required = ", RequiredVolts, ", Available = ", AvailableVolts, "\tVolts") +
                        string.Format("{1}{2:0.0}{3}{4:0.0}{5}{0}", Units.Force, "\r\n\t[FORCE] : Required = ", RequiredForce, ", Available = ", AvailableForce, "\t") +
                        string.Format("{1}{2:0.0}{3}{4:0.0}{5}{0}", Units.Acceleration, "\r\n\t[ACCELERATION] : Required = ", RequiredAcceleration, ", Available = ", AvailableAcceleration, "\t") +

@@ -255,9 +255,9 @@ Profile Shock Acceleration {
                         Units.Acceleration
                     }
 Profile Duration: {PulseDuration} ms - {MainPulseType} - {PrePostPercent} % Additional - {PrePostPulseType}
-Profile Shock Displacement: {Units.Displacement} {
+Profile Shock Displacement: {
                         ProfileDisplacement
-                    }
+                    } {Units.Displacement}
 
 Percent of Maximum Voltage:{VoltagePercent}     
 Percent of Maximum Current:{CurrentPercent}     
