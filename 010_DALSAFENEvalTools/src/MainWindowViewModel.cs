@@ -188,7 +188,7 @@ namespace DALSAFEN.Eval.Tools
             if (window == null)
                 return;
 
-            var bmp = new RenderTargetBitmap((int)window.Width, (int)window.Height, 96, 96, PixelFormats.Pbgra32);
+            var bmp = new RenderTargetBitmap((int)window.ActualWidth, (int)window.ActualHeight, 96, 96, PixelFormats.Pbgra32);
             bmp.Render(window);
 
             var image = BitmapFrame.Create(bmp);

@@ -358,10 +358,10 @@ namespace DALSAFEN.Eval.Shock.ViewModels {
             if (window == null)
                 return;
 
-            // Uses the window's set size truncated to whole pixels; 96 dpi renders one pixel per
-            // device-independent unit.
-            var width = (int)window.Width;
-            var height = (int)window.Height;
+            // Uses the window's rendered size truncated to whole pixels; 96 dpi renders one pixel
+            // per device-independent unit.
+            var width = (int)window.ActualWidth;
+            var height = (int)window.ActualHeight;
 
             // Pbgra32 is the premultiplied format RenderTargetBitmap supports.
             var renderTargetBitmap = new RenderTargetBitmap(width, height, 96, 96, System.Windows.Media.PixelFormats.Pbgra32);
