@@ -67,6 +67,12 @@ public class CommonTests
 
         var withEnvelope = new LogGraphViewModel(profile, new[] { new GraphData(10, 4.0) }, "Envelope", new Units());
         Assert.Equal(300, withEnvelope.MaximumY);
+
+        // The gridlines command takes a bool: with no parameter it runs with false, as CanExecute
+        // answers, and goes on to tell WPF's CommandManager.
+        System.Windows.Input.ICommand gridlines = graph.Gridlines.Command;
+        Assert.True(gridlines.CanExecute(null));
+        TestSupport.AssertReachesWpf("PresentationCore", () => gridlines.Execute(null));
     }
 
     [Fact]

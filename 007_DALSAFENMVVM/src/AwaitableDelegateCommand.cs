@@ -189,8 +189,12 @@ namespace DALSAFEN.MVVM
 		/// </summary>
 		async void ICommand.Execute(object parameter)
 		{
-			// Unlike CanExecute, a null parameter is not replaced here, so for a value type T a
-			// null parameter throws on this cast.
+			// As in CanExecute, a null parameter becomes default(T) for a value type T.
+			if (parameter == null && m_isValueType)
+			{
+				parameter = default(T);
+			}
+
 			await ExecuteAsync((T)parameter);
 		}
 		#endregion
@@ -350,8 +354,12 @@ namespace DALSAFEN.MVVM
 
 		void ICommand.Execute(object parameter)
 		{
-			// Same cast rule as the async command: a null parameter with a value type T throws
-			// here.
+			// Same rule as CanExecute: a null parameter becomes default(T) for a value type T.
+			if (parameter == null && m_isValueType)
+			{
+				parameter = default(T);
+			}
+
 			Execute((T)parameter);
 		}
         #endregion
