@@ -305,6 +305,14 @@ public class SineTests
         Run(profile, "DoExampleProfile2");
         Run(profile, "DoCloseView");
         Assert.Equal(new[] { 0.2, 0.0, 0.036, 0.0, 0.0 }, profile.ProfileData.Select(row => row.Displacement));
+
+        // A unit switch while all values show converts the rows kept for turning it off as well.
+        profile.ShowAllValues = true;
+        Run(profile, "DoToggleShowAll");
+        profile.Units.SetToMetric();
+        profile.ShowAllValues = false;
+        Run(profile, "DoToggleShowAll");
+        Assert.Equal(0.2 * 25.4, profile.ProfileData[0].Displacement, 9);
     }
 
     // A row holds one amplitude: entering one clears the other two.

@@ -521,9 +521,10 @@ namespace DALSAFEN.Eval.Sine.ViewModels
             }
         }
 
+        // While all values show, the rows backed up for turning it off are converted too.
         private void ConvertToGeneral()
         {
-            foreach (ProfileData pd in ProfileData)
+            foreach (ProfileData pd in ShowAllValues ? ProfileData.Concat(ProfileDataCopy) : ProfileData)
             {
                 if (!m_gn)
                 {
@@ -547,7 +548,7 @@ namespace DALSAFEN.Eval.Sine.ViewModels
 
         private void ConvertToImperial()
         {
-            foreach (ProfileData pd in ProfileData)
+            foreach (ProfileData pd in ShowAllValues ? ProfileData.Concat(ProfileDataCopy) : ProfileData)
             {
                 if (!m_gn)
                 {
@@ -570,7 +571,7 @@ namespace DALSAFEN.Eval.Sine.ViewModels
 
         private void ConvertToMetric()
         {
-            foreach (ProfileData pd in ProfileData)
+            foreach (ProfileData pd in ShowAllValues ? ProfileData.Concat(ProfileDataCopy) : ProfileData)
             {
                 if (m_gn)
                 {
