@@ -171,18 +171,19 @@ namespace DALSAFEN.Eval.Data
                             m_dbConnection.Close();
                             await m_dbConnection.OpenAsync();
                         }
-                        var dbReader = await cmd.ExecuteReaderAsync();
-
-                        var count = dbReader.FieldCount;
-                        while (dbReader.Read())
+                        using (var dbReader = await cmd.ExecuteReaderAsync())
                         {
-                            string result = string.Empty;
-                            for (int i = 0; i < count; i++)
+                            var count = dbReader.FieldCount;
+                            while (dbReader.Read())
                             {
-                                result += string.Format("{0};", dbReader[i]);
+                                string result = string.Empty;
+                                for (int i = 0; i < count; i++)
+                                {
+                                    result += string.Format("{0};", dbReader[i]);
+                                }
+                                result = result.TrimEnd(';');
+                                results.Add(result);
                             }
-                            result = result.TrimEnd(';');
-                            results.Add(result);
                         }
                     }
                 }
@@ -284,7 +285,7 @@ namespace DALSAFEN.Eval.Data
 
         public async Task<int> DeleteAsync(string tableName, string where, bool maintain = false)
         {
-            return await ExecuteNonQueryAsync(string.Concat("DELETE FROM ", tableName, " WHERE ", where, "; "), false);
+            return await ExecuteNonQueryAsync(string.Concat("DELETE FROM ", tableName, " WHERE ", where, "; "), maintain);
         }
 
         /// <summary>
