@@ -521,10 +521,13 @@ namespace DALSAFEN.Eval.Sine.ViewModels
             }
         }
 
-        // While all values show, the rows backed up for turning it off are converted too.
+        // The rows a unit switch converts: while all values show, also those backed up for turning
+        // it off.
+        private IEnumerable<ProfileData> RowsToConvert => ShowAllValues ? ProfileData.Concat(ProfileDataCopy) : ProfileData;
+
         private void ConvertToGeneral()
         {
-            foreach (ProfileData pd in ShowAllValues ? ProfileData.Concat(ProfileDataCopy) : ProfileData)
+            foreach (ProfileData pd in RowsToConvert)
             {
                 if (!m_gn)
                 {
@@ -548,7 +551,7 @@ namespace DALSAFEN.Eval.Sine.ViewModels
 
         private void ConvertToImperial()
         {
-            foreach (ProfileData pd in ShowAllValues ? ProfileData.Concat(ProfileDataCopy) : ProfileData)
+            foreach (ProfileData pd in RowsToConvert)
             {
                 if (!m_gn)
                 {
@@ -571,7 +574,7 @@ namespace DALSAFEN.Eval.Sine.ViewModels
 
         private void ConvertToMetric()
         {
-            foreach (ProfileData pd in ShowAllValues ? ProfileData.Concat(ProfileDataCopy) : ProfileData)
+            foreach (ProfileData pd in RowsToConvert)
             {
                 if (m_gn)
                 {
