@@ -9,10 +9,11 @@ namespace DALSAFEN.Eval.Tools
         public MainWindow()
         {
             InitializeComponent();
-            DataContext = new MainWindowViewModel();
-            ((MainWindowViewModel)DataContext).VisualGrid = VisualGrid;
-            ((MainWindowViewModel)DataContext).ShowMessage += (s, e) => Helper.ShowMessage(e);
-            ContentRendered += (s, e) => ((MainWindowViewModel)DataContext).CheckCommandLine();
+            var viewModel = new MainWindowViewModel();
+            DataContext = viewModel;
+            viewModel.VisualGrid = VisualGrid;
+            viewModel.ShowMessage += (s, e) => Helper.ShowMessage(e);
+            ContentRendered += (s, e) => viewModel.CheckCommandLine();
         }
     }
 }
