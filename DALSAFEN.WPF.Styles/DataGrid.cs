@@ -12,9 +12,9 @@ namespace DALSAFEN.WPF.Styles
         /// </summary>
         protected override void OnMouseDoubleClick(MouseButtonEventArgs e)
         {
-            if (e.OriginalSource is FrameworkElement t)
+            if (e.OriginalSource is FrameworkElement source)
             {
-                e.Handled = !(t.Parent is DataGridCell);
+                e.Handled = !(source.Parent is DataGridCell);
             }
             // The base handler still runs, so MouseDoubleClick is still raised, only with Handled
             // set.
