@@ -10,169 +10,169 @@ namespace DALSAFEN.Eval.SoR.Reports
     public class ResultDetails
     {
         // The sor view model
-        private readonly SoRViewModel el;
+        private readonly SoRViewModel _sorViewModel;
 
         // The units
-        private readonly Units em;
+        private readonly Units _units;
 
         // The vibrator description
-        private readonly string en;
+        private readonly string _vibratorDescription;
 
         // The amplifier description
-        private readonly string eo;
+        private readonly string _amplifierDescription;
 
         // The trunnion type
-        private readonly string ep;
+        private readonly string _trunnionType;
 
         // The user load
-        private readonly double eq;
+        private readonly double _userTestLoad;
 
         // The vibrator impedance
-        private readonly double er;
+        private readonly double _vibratorImpedance;
 
         // The amplifier impedance
-        private readonly double es;
+        private readonly double _amplifierImpedance;
 
         // The optimum tap
-        private readonly double et;
+        private readonly double _optimumTap;
 
         // The optimum ratio
-        private readonly double eu;
+        private readonly double _optimumRatio;
 
         // The field level
-        private readonly int ev;
+        private readonly int _fieldLevel;
 
         // The coupling
-        private readonly string ew;
+        private readonly string _coupling;
 
         // The tx ratio
-        private readonly string ex;
+        private readonly string _txRatio;
 
         // The required volts
-        private readonly double ey;
+        private readonly double _requiredVolts;
 
         // The available volts
-        private readonly double ez;
+        private readonly double _availableVolts;
 
         // The required amps
-        private readonly double fa;
+        private readonly double _requiredAmps;
 
         // The available amps
-        private readonly double fb;
+        private readonly double _availableAmps;
 
         // The required velocity
-        private readonly double fc;
+        private readonly double _requiredVelocity;
 
         // The available velocity
-        private readonly double fe;
+        private readonly double _availableVelocity;
 
         // The required force
-        private readonly double ff;
+        private readonly double _requiredForce;
 
         // The available force
-        private readonly double fg;
+        private readonly double _availableForce;
 
         // The required acceleration
-        private readonly double fh;
+        private readonly double _requiredAcceleration;
 
         // The available acceleration
-        private readonly double fi;
+        private readonly double _availableAcceleration;
 
         // The required displacement
-        private readonly double fj;
+        private readonly double _requiredDisplacement;
 
         // The available displacement
-        private readonly double fk;
+        private readonly double _availableDisplacement;
 
         // The data spectrum
-        private readonly string fl;
+        private readonly string _dataSpectrum;
 
         // The profile band
-        private readonly string fm;
+        private readonly string _profileBand;
 
         // The frequency delta
-        private readonly double fn;
+        private readonly double _frequencyDelta;
 
         // The crest factor
-        private readonly double fo;
+        private readonly double _crestFactor;
 
         // The low frequency roll-off
-        private readonly double fp;
+        private readonly double _lfRollOff;
         // Creates the result details from the view model and system data
         public ResultDetails(SoRViewModel sorViewModel, global::DALSAFEN.Eval.Data.SystemData systemData)
         {
             // Order matters here: OptimumRatio reads AmplifierImpedance and VibratorImpedance, so
-            // es and er must be set before eu, and OptimumTap reads OptimumRatio, so eu must be
-            // set before et. Moving these assignments would silently read zero. Ratio is
+            // both impedances must be set before the ratio, and OptimumTap reads OptimumRatio, so the ratio must be
+            // set before the tap. Moving these assignments would silently read zero. Ratio is
             // 1/sqrt(amp/vib); with amplifier impedance 4 and vibrator impedance 1 it is 1/sqrt(4)
             // = 0.5, and with NomSineVolts 100 the tap is 0.5 * 100 = 50. A TotalCurrent or
             // MaxRandomAmps of zero gives Infinity or NaN in these double divisions rather than an
             // exception. Coupling counts as needed only when Ratio is not exactly 1.0; when it is,
-            // ex stays null and TxRatio prints as empty. Min and Max throw
+            // _txRatio stays null and TxRatio prints as empty. Min and Max throw
             // InvalidOperationException if FrequencyData is empty, and the profile cast throws
             // InvalidCastException if ProfileViewModel is not a SoRProfileViewModel.
-            el = sorViewModel; em = sorViewModel.Units; en = systemData.Vibrator.Description; eo = $"{systemData.Amplifier.Description} {systemData.Amplifier.TotalKVA} KVA"; ep = sorViewModel.IsIsolatedTrunnion ? "Isolated" : "Non-Isolated"; eq = sorViewModel.UserLoad; ev = sorViewModel.FieldLevel; es =
-                systemData.Amplifier.NomRandomVolts2_3 / systemData.Amplifier.MaxRandomAmps; er = sorViewModel.TotalVoltage / sorViewModel.TotalCurrent; eu = 1/System.Math.Sqrt(AmplifierImpedance/VibratorImpedance); et = OptimumRatio*systemData.Amplifier.NomSineVolts; var needCoupling = !systemData.Amplifier.Ratio.Equals(1.0);ew = !needCoupling ? "None Selected" : "Yes"; if (needCoupling){ex = $"{systemData.Amplifier.Ratio}:1    Taps: {sorViewModel.TapVolts}";}ey = sorViewModel.TotalVoltage; ez = sorViewModel.MaxVoltage; fa = sorViewModel.TotalCurrent; fb = sorViewModel.MaxCurrent; ff = sorViewModel.TotalForce; fg = sorViewModel.MaxForce; fc = sorViewModel.TotalVelocity; fe = sorViewModel.MaxVelocity; fh = sorViewModel.TotalAcceleration; fi = sorViewModel.MaxAcceleration; fj = sorViewModel.TotalDisplacement; fk = sorViewModel.MaxDisplacement; var minFreq = systemData.Vibrator.TestData.FrequencyData.Min(x => x.Frequency); var maxFreq = systemData.Vibrator.TestData.FrequencyData.Max(x => x.Frequency);fl = $"{minFreq} Hz to {maxFreq} Hz"; var profile = (SoRProfileViewModel)sorViewModel.ProfileViewModel;fn = profile.FrequencyDelta; fm = profile.FrequencyBand; fo = profile.CrestFactor; fp = profile.LfRollOff;}
+            _sorViewModel = sorViewModel; _units = sorViewModel.Units; _vibratorDescription = systemData.Vibrator.Description; _amplifierDescription = $"{systemData.Amplifier.Description} {systemData.Amplifier.TotalKVA} KVA"; _trunnionType = sorViewModel.IsIsolatedTrunnion ? "Isolated" : "Non-Isolated"; _userTestLoad = sorViewModel.UserLoad; _fieldLevel = sorViewModel.FieldLevel; _amplifierImpedance =
+                systemData.Amplifier.NomRandomVolts2_3 / systemData.Amplifier.MaxRandomAmps; _vibratorImpedance = sorViewModel.TotalVoltage / sorViewModel.TotalCurrent; _optimumRatio = 1/System.Math.Sqrt(AmplifierImpedance/VibratorImpedance); _optimumTap = OptimumRatio*systemData.Amplifier.NomSineVolts; var needCoupling = !systemData.Amplifier.Ratio.Equals(1.0);_coupling = !needCoupling ? "None Selected" : "Yes"; if (needCoupling){_txRatio = $"{systemData.Amplifier.Ratio}:1    Taps: {sorViewModel.TapVolts}";}_requiredVolts = sorViewModel.TotalVoltage; _availableVolts = sorViewModel.MaxVoltage; _requiredAmps = sorViewModel.TotalCurrent; _availableAmps = sorViewModel.MaxCurrent; _requiredForce = sorViewModel.TotalForce; _availableForce = sorViewModel.MaxForce; _requiredVelocity = sorViewModel.TotalVelocity; _availableVelocity = sorViewModel.MaxVelocity; _requiredAcceleration = sorViewModel.TotalAcceleration; _availableAcceleration = sorViewModel.MaxAcceleration; _requiredDisplacement = sorViewModel.TotalDisplacement; _availableDisplacement = sorViewModel.MaxDisplacement; var minFreq = systemData.Vibrator.TestData.FrequencyData.Min(x => x.Frequency); var maxFreq = systemData.Vibrator.TestData.FrequencyData.Max(x => x.Frequency);_dataSpectrum = $"{minFreq} Hz to {maxFreq} Hz"; var profile = (SoRProfileViewModel)sorViewModel.ProfileViewModel;_frequencyDelta = profile.FrequencyDelta; _profileBand = profile.FrequencyBand; _crestFactor = profile.CrestFactor; _lfRollOff = profile.LfRollOff;}
         // The Sor view model
-        public SoRViewModel SorViewModel => el;
+        public SoRViewModel SorViewModel => _sorViewModel;
         // The units
-        public Units Units => em;
+        public Units Units => _units;
         // The vibrator description
-        public string VibratorDescription => en;
+        public string VibratorDescription => _vibratorDescription;
         // The amplifier description
-        public string AmplifierDescription => eo;
+        public string AmplifierDescription => _amplifierDescription;
         // The trunnion type
-        public string TrunnionType => ep;
+        public string TrunnionType => _trunnionType;
         // The user test load
-        public double UserTestLoad => eq;
+        public double UserTestLoad => _userTestLoad;
         // The vibrator impedance
-        public double VibratorImpedance => er;
+        public double VibratorImpedance => _vibratorImpedance;
         // The amplifier impedance
-        public double AmplifierImpedance => es;
+        public double AmplifierImpedance => _amplifierImpedance;
         // The optimum tap
-        public double OptimumTap => et;
+        public double OptimumTap => _optimumTap;
         // The optimum ratio
-        public double OptimumRatio => eu;
+        public double OptimumRatio => _optimumRatio;
         // The field level
-        public int FieldLevel => ev;
+        public int FieldLevel => _fieldLevel;
         // The coupling
-        public string Coupling => ew;
+        public string Coupling => _coupling;
         // The tx ratio
-        public string TxRatio => ex;
+        public string TxRatio => _txRatio;
         // The required volts
-        public double RequiredVolts => ey;
+        public double RequiredVolts => _requiredVolts;
         // The available volts
-        public double AvailableVolts => ez;
+        public double AvailableVolts => _availableVolts;
         // The required amps
-        public double RequiredAmps => fa;
+        public double RequiredAmps => _requiredAmps;
         // The available amps
-        public double AvailableAmps => fb;
+        public double AvailableAmps => _availableAmps;
         // The required velocity
-        public double RequiredVelocity => fc;
+        public double RequiredVelocity => _requiredVelocity;
         // The available velocity
-        public double AvailableVelocity => fe;
+        public double AvailableVelocity => _availableVelocity;
         // The required force
-        public double RequiredForce => ff;
+        public double RequiredForce => _requiredForce;
         // The available force
-        public double AvailableForce => fg;
+        public double AvailableForce => _availableForce;
         // The required acceleration
-        public double RequiredAcceleration => fh;
+        public double RequiredAcceleration => _requiredAcceleration;
         // The available acceleration
-        public double AvailableAcceleration => fi;
+        public double AvailableAcceleration => _availableAcceleration;
         // The required displacement
-        public double RequiredDisplacement => fj;
+        public double RequiredDisplacement => _requiredDisplacement;
         // The available displacement
-        public double AvailableDisplacement => fk;
+        public double AvailableDisplacement => _availableDisplacement;
         // The data spectrum
-        public string DataSpectrum => fl;
+        public string DataSpectrum => _dataSpectrum;
         // The profile band
-        public string ProfileBand => fm;
+        public string ProfileBand => _profileBand;
         // The frequency delta
-        public double FrequencyDelta => fn;
+        public double FrequencyDelta => _frequencyDelta;
         // The crest factor
-        public double CrestFactor => fo;
+        public double CrestFactor => _crestFactor;
         // The low frequency roll-off
-        public double LfRollOff => fp;
+        public double LfRollOff => _lfRollOff;
 
         /// <summary>
         /// Builds the plain text report, one labelled line per value, with the required figure
