@@ -59,10 +59,10 @@ namespace DALSAFEN.Eval.SoR.ViewModels
             // Only tabs 1 and 4 produce text; every other index returns an empty string.
             switch (SelectedIndex)
             {
-                case 1:
+                case ResultDetailsTab:
                     reportText = ResultDetails.ToString();
                     break;
-                case 4:
+                case SystemEvaluationTab:
                     reportText = SystemEvaluation.ToString();
                     break;
 
