@@ -71,12 +71,12 @@ namespace DALSAFEN.Eval.SoR.Reports
             hc = SoRForce / TotalMass;
             hd = SoRAccel / SoRCurrent;
             he = SoRAccel / SoRVoltage;
-            var maxSorAcceleration = soRViewModel.ExpandedFrequencyData.Max( x => x.Amps );
-            var maxSorVelocity = soRViewModel.ExpandedFrequencyData.Max( x => x.Volts );
+            var maxAmps = soRViewModel.ExpandedFrequencyData.Max( x => x.Amps );
+            var maxVolts = soRViewModel.ExpandedFrequencyData.Max( x => x.Volts );
             // The highest measured volts is taken as the velocity reference, scaled by 1000
             // relative to the test-data velocity.
-            hf = maxSorVelocity / systemData.Vibrator.TestData.Velocity * 1000;
-            hg = soRViewModel.Units.GnToMs * AccelerationDva * TotalMass / maxSorAcceleration;
+            hf = maxVolts / systemData.Vibrator.TestData.Velocity * 1000;
+            hg = soRViewModel.Units.GnToMs * AccelerationDva * TotalMass / maxAmps;
 
             hi = soRViewModel.FieldLevel;
         }

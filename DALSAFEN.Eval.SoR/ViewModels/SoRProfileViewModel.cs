@@ -659,8 +659,7 @@ namespace DALSAFEN.Eval.SoR.ViewModels
                             RandomData.Add(new RandomProfileData(frequency, psd));
                         }
                     }
-                    var filename = Path.GetFileName(dialog.FileName);
-                    Description = "Name: " + filename + " Crest Factor: 3 LF Rolloff: 24";
+                    Description = "Name: " + Path.GetFileName(dialog.FileName) + " Crest Factor: 3 LF Rolloff: 24";
                     SetFrequencyBand();
                     CrestFactor = 3.0;
                     LfRollOff = 24.0;
@@ -854,7 +853,7 @@ namespace DALSAFEN.Eval.SoR.ViewModels
             var velocity = 0.0;
             var displacement = 0.0;
             // (g/(2π)²)² converts acceleration PSD to displacement PSD, since displacement = a/ω².
-            var grms = Math.Pow((Units.Gravity / Math.Pow(2.0 * Math.PI, 2.0)), 2.0);
+            var displacementFactor = Math.Pow((Units.Gravity / Math.Pow(2.0 * Math.PI, 2.0)), 2.0);
 
             if (UseLfRollOff)
             {
@@ -866,7 +865,7 @@ namespace DALSAFEN.Eval.SoR.ViewModels
                 // Converts dB/octave into a power-law exponent and subtracts 3 for the f⁻⁴
                 // displacement weighting. Example: 24 dB/oct gives 24/3.01 − 3 ≈ 4.97.
                 var n = (LfRollOff / (10.0 * Math.Log10(2.0))) - 3.0;
-                displacement = grms * ((psd1 * Math.Pow(f1, -3.0)) / n) * (1 - Math.Pow(fLo, n));
+                displacement = displacementFactor * ((psd1 * Math.Pow(f1, -3.0)) / n) * (1 - Math.Pow(fLo, n));
             }
 
             for (var i = 0; i < (RandomData.Count - 1); i++)
@@ -909,11 +908,11 @@ namespace DALSAFEN.Eval.SoR.ViewModels
 
                 if (o.Equals(0.0))
                 {
-                    displacement = displacement + grms * ((psd2 * Math.Pow(f2, -3.0)) * Math.Log(f2 / f1));
+                    displacement = displacement + displacementFactor * ((psd2 * Math.Pow(f2, -3.0)) * Math.Log(f2 / f1));
                 }
                 else
                 {
-                    displacement = displacement + grms * ((psd2 * Math.Pow(f2, -3.0)) / o) * (1 - (Math.Pow((f1 / f2), o)));
+                    displacement = displacement + displacementFactor * ((psd2 * Math.Pow(f2, -3.0)) / o) * (1 - (Math.Pow((f1 / f2), o)));
                 }
             }
 
@@ -939,19 +938,19 @@ namespace DALSAFEN.Eval.SoR.ViewModels
             var narrowResult = new SoRProfileResult[SineToneData.Count];
             for (var i = 0; i < SineToneData.Count; i++)
             {
-                var resp = SineToneData[i];
+                var tone = SineToneData[i];
                 narrowResult[i] = new SoRProfileResult();
                 double acc;
                 double fSine;
                 if (SingleNotMultiTone)
                 {
-                    acc = resp.Acceleration1;
-                    fSine = resp.Frequency1;
+                    acc = tone.Acceleration1;
+                    fSine = tone.Frequency1;
                 }
                 else
                 {
-                    acc = Math.Max(resp.Acceleration1, resp.Acceleration2);
-                    fSine = resp.Acceleration1 >= resp.Acceleration2 ? resp.Frequency1 : resp.Frequency2;
+                    acc = Math.Max(tone.Acceleration1, tone.Acceleration2);
+                    fSine = tone.Acceleration1 >= tone.Acceleration2 ? tone.Frequency1 : tone.Frequency2;
                 }
                 // Narrowband PSD term is the squared RMS of the sine, (A/√2)², in the base
                 // acceleration unit.

@@ -179,12 +179,12 @@ namespace DALSAFEN.Eval.SoR.ViewModels
                     Math.Round(fd.Frequency * 4.0) / 4.0 equals Math.Round(pd.Frequency * 4.0) / 4.0
                 select new { fd.Frequency, fd.Impedance, fd.ForceFactor, pd.PSD };
 
-            foreach (var loadX in loadResults)
+            foreach (var point in loadResults)
             {
                 // Current per line is sqrt(PSD) times moving mass divided by ForceFactor /
                 // sqrt(2). Squares are summed so the totals below combine as a root-sum-square.
-                var amp = (Math.Sqrt(loadX.PSD) * load) / (loadX.ForceFactor / Math.Sqrt(2.0));
-                var vol = loadX.Impedance * amp;
+                var amp = (Math.Sqrt(point.PSD) * load) / (point.ForceFactor / Math.Sqrt(2.0));
+                var vol = point.Impedance * amp;
 
                 amps += Math.Pow(amp, 2.0);
                 volts += Math.Pow(vol, 2.0);
