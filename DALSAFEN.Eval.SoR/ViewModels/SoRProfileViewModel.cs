@@ -245,17 +245,17 @@ namespace DALSAFEN.Eval.SoR.ViewModels
 
         public override string ToString()
         {
-            var content = "UnitType: " + ((SoRUnits) Units).PSD + (Units.IsUnitGn ? " (Gn)" : " (m/s/s)") + "\r\n";
+            var randomText = "UnitType: " + ((SoRUnits) Units).PSD + (Units.IsUnitGn ? " (Gn)" : " (m/s/s)") + "\r\n";
             foreach (var d in RandomData)
             {
-                content += string.Format("{0}{1}{2}{3}{4}{5}", d.Frequency, "\t", d.PSD, "\t", d.Slope, "\r\n");
+                randomText += string.Format("{0}{1}{2}{3}{4}{5}", d.Frequency, "\t", d.PSD, "\t", d.Slope, "\r\n");
             }
-            var acc = "UnitType: " + Units.Acceleration + "\r\nTF Type: " + (Units.IsUnitGn ? "Gn" : "m/s/s") + Units.Acceleration + "\r\n";
+            var toneText = "UnitType: " + Units.Acceleration + "\r\nTF Type: " + (Units.IsUnitGn ? "Gn" : "m/s/s") + Units.Acceleration + "\r\n";
             foreach (var c in SineToneData)
             {
-                acc += string.Format("{0}{1}{2}{3}{4}{5}{6}{7}", c.Frequency1, "\t", c.Frequency2, "\t", c.Acceleration1, "\t", c.Acceleration2, "\r\n");
+                toneText += string.Format("{0}{1}{2}{3}{4}{5}{6}{7}", c.Frequency1, "\t", c.Frequency2, "\t", c.Acceleration1, "\t", c.Acceleration2, "\r\n");
             }
-            return "Random Profile (Acceleration):\r\n" + content + "Sine Tone Profile:\r\n" + acc + "Description: " +
+            return "Random Profile (Acceleration):\r\n" + randomText + "Sine Tone Profile:\r\n" + toneText + "Description: " +
                    Description + "\r\n" +
                    string.Format("{0}{1} Hz{2}", "Frequency Delta:\t\t", FrequencyDelta, "\r\n") +
                    string.Format("{0}{1}{2}", "Crest Factor (N):\t", CrestFactor, "\r\n") +
