@@ -33,11 +33,11 @@ namespace DALSAFEN.Eval.Sine.Reports
 			// A ratio of exactly 1.0 is treated as direct coupling. Any other value, even one that
 			// differs only by rounding such as 0.9999, counts as transformer coupling and fills in
 			// the ratio and tap voltage text.
-			bool flag = systemData.Amplifier.Ratio.Equals(1.0);
-			this.m_coupling = (flag ? Resources.Lookup.tE1kD1vbB(1196837496 ^ 1196835496) : Resources.Lookup.tE1kD1vbB((-1804866340 + 116879409) ^ -1687988821));
+			bool direct = systemData.Amplifier.Ratio.Equals(1.0);
+			this.m_coupling = (direct ? Resources.Lookup.tE1kD1vbB(1196837496 ^ 1196835496) : Resources.Lookup.tE1kD1vbB((-1804866340 + 116879409) ^ -1687988821));
 			// With direct coupling the transformer ratio is never assigned and stays null, and
 			// ToString then shows it as an empty string.
-			if (!flag)
+			if (!direct)
 			{
 				this.m_txRatio = string.Format(Resources.Lookup.tE1kD1vbB(~-1378002534 ^ 1378004629), systemData.Amplifier.Ratio, sineViewModel.TapVolts);
 			}
@@ -554,13 +554,13 @@ namespace DALSAFEN.Eval.Sine.Data
 		/// </summary>
 		public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
 		{
-			string text = parameter as string ?? Resources.Lookup.tE1kD1vbB(-1146206401 ^ -1146202493);
-			double num = System.Convert.ToDouble(value);
-			if (!(num > 0.0))
+			string format = parameter as string ?? Resources.Lookup.tE1kD1vbB(-1146206401 ^ -1146202493);
+			double number = System.Convert.ToDouble(value);
+			if (!(number > 0.0))
 			{
 				return string.Empty;
 			}
-			return num.ToString(text);
+			return number.ToString(format);
 		}
 
 		/// <summary>
