@@ -1,8 +1,3 @@
-using DALSAFEN.Eval.Sine.Data;
-using System.Xml.Schema;
-using System.Windows;
-using DALSAFEN.Eval.Sine.Data;
-
 namespace DALSAFEN.Eval.Sine.Data {
     /// <summary>
     /// Kinds of segment in a sine test profile; members have no explicit values.
