@@ -64,7 +64,7 @@ namespace DALSAFEN.Eval.Sine.ViewModels
 
             // The event is static, so every instance of this view model subscribes and
             // recalculates when it is raised.
-            FrequencyRequest.RequestValue += new EventHandler<EventArgs>(OnRequestValue);
+            FrequencyRequest.RequestValue += OnRequestValue;
         }
 
 
@@ -129,7 +129,7 @@ namespace DALSAFEN.Eval.Sine.ViewModels
         {
             // The root element is built from the resource name, and one child element per row is
             // numbered from 1, which matches the read loop in FromXml.
-            XElement root = new XElement(new XElement(Properties.Resources.SINE_PROB_DEF_FILE_ROOT));
+            XElement root = new XElement(Properties.Resources.SINE_PROB_DEF_FILE_ROOT);
             root.SetAttributeValue(Properties.Resources.FILE_ATTRIBUTE_DESCRIPTION, Description);
 
             int index = 1;
