@@ -245,11 +245,8 @@ namespace DALSAFEN.Eval.Data
                             await ds.m_dbConnection.OpenAsync();
                         }
                         i = await cmd.ExecuteNonQueryAsync();
-                        var _rowID = i;
-                        var _rowIDRef = rowid;
-                        _rowIDRef.Value = Convert.ToInt32(await getLastRowId.ExecuteScalarAsync());
-                        _rowIDRef = null;
-                        return _rowID;
+                        rowid.Value = Convert.ToInt32(await getLastRowId.ExecuteScalarAsync());
+                        return i;
                     }
                 }
             }
