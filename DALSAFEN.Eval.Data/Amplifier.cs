@@ -62,8 +62,7 @@ namespace DALSAFEN.Eval.Data
 
         private void SelectAmplifier(long amplifierId)
         {
-            var table = Database.GetDataTable(string.Format("SELECT * from Amplifier Where AmplifierId = {0}", amplifierId), false);
-            LoadData(table);
+            LoadData(Database.GetDataTable(string.Format("SELECT * from Amplifier Where AmplifierId = {0}", amplifierId), false));
         }
 
         private void LoadData(System.Data.DataTable table)

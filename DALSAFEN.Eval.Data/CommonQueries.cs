@@ -78,12 +78,9 @@ namespace DALSAFEN.Eval.Data
             var result = new List<FrequencyData>();
             foreach (System.Data.DataRow dr in table.Rows)
             {
-                var frequency = dr["frequency"];
-                var volts = dr["volts"];
-                var amps = dr["amps"];
                 // The object constructor unboxes, so each non-null cell must already be a double
                 // or the cast throws.
-                result.Add(new FrequencyData(frequency, volts, amps));
+                result.Add(new FrequencyData(dr["frequency"], dr["volts"], dr["amps"]));
             }
             return result;
         }

@@ -52,8 +52,7 @@ namespace DALSAFEN.Eval.Data
                             m_dbConnection.Close();
                             await m_dbConnection.OpenAsync();
                         }
-                        var reader = await cmd.ExecuteReaderAsync();
-                        dt.Load(reader);
+                        dt.Load(await cmd.ExecuteReaderAsync());
                     }
                 }
                 catch (SystemException)
@@ -131,9 +130,7 @@ namespace DALSAFEN.Eval.Data
                             m_dbConnection.Close();
                             await m_dbConnection.OpenAsync();
                         }
-                        var result = await cmd.ExecuteScalarAsync();
-
-                        str = result?.ToString() ?? string.Empty;
+                        str = (await cmd.ExecuteScalarAsync())?.ToString() ?? string.Empty;
                     }
                 }
                 catch (SystemException)
@@ -308,8 +305,7 @@ namespace DALSAFEN.Eval.Data
   
         public async Task<bool> ClearTableAsync(string table, bool maintain = false)
         {
-            var affectedRows = await ExecuteNonQueryAsync(string.Concat("DELETE FROM ", table), maintain);
-            return affectedRows != -1;
+            return await ExecuteNonQueryAsync(string.Concat("DELETE FROM ", table), maintain) != -1;
         }
 
         /// <summary>

@@ -136,9 +136,7 @@ namespace DALSAFEN.Eval.Data
                                  $"INNER JOIN Vibrator ON System.[VibratorId] = Vibrator.[VibratorId] " +
                                  $"WHERE System.[SystemId] = {systemId}  LIMIT 1";
 
-            var results =  Database.GetDataTable(systemQuery, false);
-
-            LoadData(results);
+            LoadData(Database.GetDataTable(systemQuery, false));
 
         }
 
@@ -154,9 +152,7 @@ namespace DALSAFEN.Eval.Data
 
                 // Shock profiles use the shock rating; every other profile, Undefined included,
                 // uses the continuous rating.
-                var kvaProfile = ProfileType == ProfileType.Shock ? "ShockKVA" : "ContinuousKVA";
-
-                TotalKVA = row.GetDouble(kvaProfile);
+                TotalKVA = row.GetDouble(ProfileType == ProfileType.Shock ? "ShockKVA" : "ContinuousKVA");
                 Description = row.GetString("Description");
                 SineTapVolts = row.GetDouble("SineTapVolts");
                 RandomTapVolts = row.GetDouble("RandomTapVolts");

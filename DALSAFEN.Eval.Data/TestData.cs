@@ -59,9 +59,7 @@ namespace DALSAFEN.Eval.Data
             string query =
                 $"SELECT * FROM Test WHERE [TestId] = (SELECT TestId From Vibrator WHERE [VibratorId] = {(vibratorId)}) LIMIT 1";
 
-            var results = Database.GetDataTable(query, false);
-
-            LoadData(results);
+            LoadData(Database.GetDataTable(query, false));
 
         }
 
@@ -81,9 +79,7 @@ namespace DALSAFEN.Eval.Data
                 Acceleration = row.GetDouble("Acceleration");
 
                 // The frequency points live in a separate table named by the TableName column.
-                CommonQueries queries = new CommonQueries();
-
-                FrequencyData = queries.GetFrequencyData(FrequencyTable);
+                FrequencyData = new CommonQueries().GetFrequencyData(FrequencyTable);
 
                 // An empty frequency table counts as a failed load, even though all the scalar
                 // fields were read.

@@ -127,9 +127,7 @@ namespace DALSAFEN.Eval.Data
         {
             string query = $"SELECT * FROM Vibrator WHERE [VibratorId] = {(vibratorId)} LIMIT 1";
 
-            var results = Database.GetDataTable(query, false);
-
-            LoadData(results);
+            LoadData(Database.GetDataTable(query, false));
         }
 
         /// <summary>
