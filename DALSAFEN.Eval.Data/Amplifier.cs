@@ -82,14 +82,14 @@ namespace DALSAFEN.Eval.Data
                 }
                 // Module count as installed kVA over catalog kVA, e.g. 40 over 20 gives 2. A zero
                 // catalog kVA gives infinity, not an exception.
-                double newRatio = m_totalKVA > 0.0 ? m_totalKVA / dr.GetDouble("TotalKVA") : 1.0;
+                double kvaRatio = m_totalKVA > 0.0 ? m_totalKVA / dr.GetDouble("TotalKVA") : 1.0;
                 Description = dr.GetString("Description");
                 TotalKVA = m_totalKVA > 0 ? m_totalKVA : dr.GetDouble("TotalKVA");
                 // Currents rise with installed power and fall as the tap voltage rises: 100 A with
                 // 2 modules at ratio 0.5 gives 400 A.
-                MaxSineAmps = dr.GetDouble("MaxSineAmps") * newRatio / Ratio;
-                MaxRandomAmps = dr.GetDouble("MaxRandomAmps") * newRatio / Ratio;
-                MaxShockAmps = dr.GetDouble("MaxShockAmps") * newRatio / Ratio;
+                MaxSineAmps = dr.GetDouble("MaxSineAmps") * kvaRatio / Ratio;
+                MaxRandomAmps = dr.GetDouble("MaxRandomAmps") * kvaRatio / Ratio;
+                MaxShockAmps = dr.GetDouble("MaxShockAmps") * kvaRatio / Ratio;
                 NomSineVolts = dr.GetDouble("SineRefAmpl") * Ratio;
                 NomRandomVolts2_3 = dr.GetDouble("RandRefAmpl2Ohm") * Ratio;
                 NomRandomVolts3_0 = dr.GetDouble("RandRefAmpl3Ohm") * Ratio;
@@ -99,7 +99,7 @@ namespace DALSAFEN.Eval.Data
                 RegulationSlope = dr.GetDouble("RegulationSlope") * Math.Pow(Ratio, 2.0);
                 MinImpedance = dr.GetDouble("MinImpedance");
                 Modular = (dr.GetLong("Modular") != 0);
-                TotalModules = newRatio;
+                TotalModules = kvaRatio;
             }
             catch (SystemException)
             {
