@@ -46,7 +46,7 @@ namespace DALSAFEN.Eval.Data
         /// to the amplifier.
         /// </summary>
         private readonly ProfileType profileType;
-        #region com
+        #region Constructors
         /// <summary>
         /// Empty system with unloaded parts and an undefined profile; DataValid stays at its
         /// default of false.

@@ -22,7 +22,7 @@ namespace DALSAFEN.Eval.Data
 
         private System.Collections.Generic.IReadOnlyList<FrequencyData> frequencyData;
 
-        #region com
+        #region Constructors
 
         /// <summary>
         /// Loads immediately; check DataValid afterwards.

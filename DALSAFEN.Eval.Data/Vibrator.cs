@@ -53,7 +53,7 @@ namespace DALSAFEN.Eval.Data
         private TestData testData;
 
 
-        #region com
+        #region Constructors
 
         /// <summary>
         /// Placeholder with no data; DataValid stays false.
