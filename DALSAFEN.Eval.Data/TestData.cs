@@ -57,7 +57,7 @@ namespace DALSAFEN.Eval.Data
         private void SelectTestData(long vibratorId)
         {
             string query =
-                $"SELECT * FROM Test WHERE [TestId] = (SELECT TestId From Vibrator WHERE [VibratorId] = {(vibratorId)}) LIMIT 1";
+                $"SELECT * FROM Test WHERE [TestId] = (SELECT TestId From Vibrator WHERE [VibratorId] = {vibratorId}) LIMIT 1";
 
             LoadData(Database.GetDataTable(query, false));
 

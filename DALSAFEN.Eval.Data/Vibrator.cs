@@ -125,7 +125,7 @@ namespace DALSAFEN.Eval.Data
         /// </summary>
         private void SelectVibrator(long vibratorId)
         {
-            string query = $"SELECT * FROM Vibrator WHERE [VibratorId] = {(vibratorId)} LIMIT 1";
+            string query = $"SELECT * FROM Vibrator WHERE [VibratorId] = {vibratorId} LIMIT 1";
 
             LoadData(Database.GetDataTable(query, false));
         }
