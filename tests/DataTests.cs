@@ -4,7 +4,7 @@ using System.Linq;
 using DALSAFEN.Eval.Data;
 using Xunit;
 
-// The data layer (002) on the shipped databases Eval.cfg and System, copied next to the test assembly.
+// The data layer on the shipped databases Eval.cfg and System, copied next to the test assembly.
 public class DataTests
 {
     // As MainViewModel.DoSelectSystem: the model from the list, its id, then the system.
