@@ -7,7 +7,7 @@ using DALSAFEN.Eval.Common.ViewModels;
 using DALSAFEN.Eval.Data;
 using Xunit;
 
-// The shared layer (001) on the shipped databases, with WPF absent.
+// The shared layer (DALSAFEN.Eval.Common) on the shipped databases, with WPF absent.
 public class CommonTests
 {
     [Fact]

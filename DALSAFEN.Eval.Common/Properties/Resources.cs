@@ -1,7 +1,7 @@
 namespace DALSAFEN.Eval.Common.Properties
 {
     /// <summary>
-    /// Texts the shock matrix (004) reads through Resources.Current.
+    /// Texts the shock matrix reads through Resources.Current.
     /// </summary>
     public class Resources
     {

@@ -1,6 +1,6 @@
 // Stand-in for Microsoft.Office.Interop.Outlook, the interop types of Microsoft Outlook. Outlook is a
 // host program that is not here, and its interop types are not served for this framework. This holds
-// plain interfaces with only the members that Helper.SendAnEMail (001) uses. They are not Outlook's COM
+// plain interfaces with only the members that Helper.SendAnEMail uses. They are not Outlook's COM
 // interfaces: the caller starts Outlook through its COM class id and casts the object to them, which
 // fails here as it does where Outlook is missing.
 namespace Microsoft.Office.Interop.Outlook

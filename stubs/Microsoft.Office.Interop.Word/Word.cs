@@ -1,7 +1,7 @@
 // Stand-in for Microsoft.Office.Interop.Word, the interop types of Microsoft Word. Word is a host
 // program that is not here, and its interop types are not served for this framework. This holds plain
-// interfaces with only the members that the exports to Word use (001 ReportsViewModel, ProfileViewModel,
-// LogGraphViewModel; 004 ShockMatrixViewModel; 010 MainWindowViewModel). They are not Word's COM
+// interfaces with only the members that the exports to Word use (Common's ReportsViewModel, ProfileViewModel,
+// LogGraphViewModel; Shock's ShockMatrixViewModel; the main program's MainWindowViewModel). They are not Word's COM
 // interfaces: the callers start Word through its COM class id and cast the object to them, which
 // fails here as it does where Word is missing, and the callers' catch shows their error message.
 namespace Microsoft.Office.Interop.Word
