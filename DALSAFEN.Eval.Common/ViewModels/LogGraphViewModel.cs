@@ -295,7 +295,7 @@ namespace DALSAFEN.Eval.Common.ViewModels
         }
 
         /// <summary>
-        /// The value is the tolerance factor as an integer string, e.g. "None" from the
+        /// The value is the tolerance factor as an integer string, e.g. "0" from the
         /// constructors. Axis ranges are rebuilt on every call: for frequencies 10..2000 the X axis
         /// runs 5..4000, and Y spans the acceleration range widened by a factor of 50 each way.
         /// </summary>

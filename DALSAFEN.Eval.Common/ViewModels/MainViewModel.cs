@@ -292,8 +292,8 @@ namespace DALSAFEN.Eval.Common.ViewModels
         }
 
         /// <summary>
-        /// The velocity limit is the low-field velocity in display units. For Sine, Rand and
-        /// StaticCreep, the field-adjusted value is capped at this limit, so a reduced field can
+        /// The velocity limit is the low-field velocity in display units. For Sine, Random and
+        /// SoR, the field-adjusted value is capped at this limit, so a reduced field can
         /// never raise the limit above it. Shock is not capped.
         /// </summary>
         public double MaxVelocity
@@ -355,7 +355,7 @@ namespace DALSAFEN.Eval.Common.ViewModels
                     return SystemData.Vibrator.ShockDisplacement * ratio / Units.Distance;
                 }
                 else
-                {  // for Sine, Rand, StaticCreep
+                {  // for Sine, Random, SoR
                     return SystemData.Vibrator.SineDisplacement * ratio / Units.Distance;
                 }
             }
@@ -440,7 +440,7 @@ namespace DALSAFEN.Eval.Common.ViewModels
                         return SystemData.Amplifier.MaxSineAmps;
                     case ProfileType.Random:
                     case ProfileType.SoR:
-                        // For Rand and StaticCreep, the current limit is the smaller of the
+                        // For Random and SoR, the current limit is the smaller of the
                         // amplifier's random rating and the armature's random current rating.
                         double ratedValue = SystemData.Amplifier.MaxRandomAmps;
                         double limitValue = SystemData.Vibrator.RandomArmatureAmps;
