@@ -37,8 +37,7 @@ namespace DALSAFEN.Eval.Common.ViewModels
 			var buildVersion = Assembly.GetEntryAssembly().GetName().Version;
 			m_toolVersion = string.Format("{0}.{1}.{2}", buildVersion.Major, buildVersion.Minor, buildVersion.Build);
 
-			var version2 = new CommonQueries();
-			m_dbVersion = version2.GetDatabaseVersion();
+			m_dbVersion = new CommonQueries().GetDatabaseVersion();
 
 			var copyrightYear = new System.DateTime(2000, 1, 1);
 			copyrightYear = copyrightYear.AddDays(buildVersion.Build);

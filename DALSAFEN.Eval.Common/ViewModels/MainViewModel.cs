@@ -508,14 +508,12 @@ namespace DALSAFEN.Eval.Common.ViewModels
 
         protected virtual void DoSaveProject()
         {
-            string contents = ToXmlString();
-            SaveProjectFile(ProjectFileName, contents);
+            SaveProjectFile(ProjectFileName, ToXmlString());
         }
 
         protected virtual void DoSaveProjectAs()
         {
-            string contents = ToXmlString();
-            SaveProjectFile(null, contents);
+            SaveProjectFile(null, ToXmlString());
         }
 
         protected virtual void DoOpenProject(string path)
@@ -555,8 +553,7 @@ namespace DALSAFEN.Eval.Common.ViewModels
                     // runs against the previous system while the file is being applied.
                     SystemValid = false;
 
-                    String system = view.GetAttributeValue("System");
-                    DoSelectSystem(system);
+                    DoSelectSystem(view.GetAttributeValue("System"));
                     UserLoad = view.GetAttributeValue<double>("UserLoad");
                     // Files without a FieldLevel attribute open at full field, which is 100.
                     FieldLevel = view.GetAttributeValue<int>("FieldLevel", 100);
@@ -1007,8 +1004,7 @@ namespace DALSAFEN.Eval.Common.ViewModels
                 amps = data.Amps * Math.Sqrt(1.0 / (FieldLevel / 100.0));
             }
 
-            FrequencyData adjusted = new FrequencyData(data.Frequency, volts, amps);
-            return adjusted;
+            return new FrequencyData(data.Frequency, volts, amps);
         }
 
         private void AssignSystemList(LicenceType licenceType)
