@@ -417,10 +417,10 @@ namespace DALSAFEN.Eval.Common.ViewModels
             {
                 if (e.HitResult != null && Units.TrackerFormat.Contains("Limit"))
                 {
-                    var lines = e.HitResult.Series as OxyPlot.Series.LineSeries;
+                    var lineSeries = e.HitResult.Series as OxyPlot.Series.LineSeries;
                     // The band drawn in LimeGreen is reported as the low limit, and any other line
                     // as the high limit.
-                    if (lines?.Color != null && lines.Color == System.Windows.Media.Colors.LimeGreen.ToOxyColor())
+                    if (lineSeries?.Color != null && lineSeries.Color == System.Windows.Media.Colors.LimeGreen.ToOxyColor())
                     {
                         e.HitResult.Text = e.HitResult.Text.Replace("Limit", "LowLimit");
                         return;

@@ -796,13 +796,13 @@ namespace DALSAFEN.Eval.Common.ViewModels
 
             IList<ExpandedFrequencyData> expanded = new List<ExpandedFrequencyData>();
 
-            var ted = SystemData.Vibrator.TestData.FrequencyData;
+            var frequencyData = SystemData.Vibrator.TestData.FrequencyData;
             // The loop walks consecutive pairs, so a list with fewer than two points yields an
             // empty expansion. The last point is added only when the pair at Count - 2 is reached.
-            for (int i = 0; i < ted.Count - 1; i++)
+            for (int i = 0; i < frequencyData.Count - 1; i++)
             {
-                FrequencyData fd = ted[i];
-                FrequencyData next = ted[i + 1];
+                FrequencyData fd = frequencyData[i];
+                FrequencyData next = frequencyData[i + 1];
                 // The field correction is applied to both ends of the pair before interpolating,
                 // so the filled-in points lie on the corrected line.
                 if (AllowFieldAdjust)
@@ -824,7 +824,7 @@ namespace DALSAFEN.Eval.Common.ViewModels
                     double volts = ((next.Volts - fd.Volts) / (next.Frequency - fd.Frequency)) * (freq - fd.Frequency) + fd.Volts;
                     expanded.Add(new ExpandedFrequencyData(freq, volts, amps, td, mass));
                 }
-                if (i == ted.Count - 2)
+                if (i == frequencyData.Count - 2)
                 {
                     expanded.Add(new ExpandedFrequencyData(next, td, mass));
                 }
