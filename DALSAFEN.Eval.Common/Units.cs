@@ -78,7 +78,7 @@ namespace DALSAFEN.Eval.Common
         public double GnToMs { get { return StandardGravity; } }
 
         /// <summary>Shown velocity = velocity in m/s / Speed.</summary>
-        public double Speed { get { return m_isUnitImperial ? 0.0254 : 1.0; } }
+        public double Speed { get { return m_isUnitImperial ? MpsToIps : 1.0; } }
 
         /// <summary>Shown displacement = displacement in mm / Distance.</summary>
         public double Distance { get { return m_isUnitImperial ? MmToIn : 1.0; } }
