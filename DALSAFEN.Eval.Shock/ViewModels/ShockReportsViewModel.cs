@@ -30,10 +30,10 @@ namespace DALSAFEN.Eval.Shock.ViewModels
             // Only tabs 1 and 4 produce text; any other index yields an empty string.
             switch (SelectedIndex)
             {
-                case 1:
+                case ResultDetailsTab:
                     reportText = ResultDetails.ToString();
                     break;
-                case 4:
+                case SystemEvaluationTab:
                     reportText = SystemEvaluation.ToString();
                     break;
             }
