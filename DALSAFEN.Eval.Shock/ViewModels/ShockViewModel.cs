@@ -181,25 +181,25 @@ namespace DALSAFEN.Eval.Shock.ViewModels
             Calculating = true;
             // Upper bound of the search; accelerations above this are never tried, and the
             // result settles just under the first value that trips a limit.
-            double topCurrentPercent = 1638.4;
-            double bottomCurrentPercent = 0;
+            double topAcceleration = 1638.4;
+            double bottomAcceleration = 0;
             for (var cnt = 0; cnt <= 16; cnt++)
             {
                 // Bisection over acceleration: each pass halves the interval between the last
                 // passing and the last failing value. 17 passes from 1638.4 narrow it to about
                 // 0.0125, just over the 2-digit rounding step.
-                TotalAcceleration = Math.Round((topCurrentPercent - bottomCurrentPercent) / 2 + bottomCurrentPercent, 2);
+                TotalAcceleration = Math.Round((topAcceleration - bottomAcceleration) / 2 + bottomAcceleration, 2);
                 CheckSystemLimits(percentage / 100.0);
                 if (LimitExceeded)
                 {
-                    topCurrentPercent = TotalAcceleration;
+                    topAcceleration = TotalAcceleration;
                 }
                 else
                 {
-                    bottomCurrentPercent = TotalAcceleration;
+                    bottomAcceleration = TotalAcceleration;
                 }
             }
-            TotalAcceleration = bottomCurrentPercent;
+            TotalAcceleration = bottomAcceleration;
             Calculating = false;
             base.DoReCalculate();
         }
@@ -251,26 +251,26 @@ namespace DALSAFEN.Eval.Shock.ViewModels
         {
             if (SystemValid && ProfileValid)
             {
-                double topCurrentPercent = 6553.6;
-                double bottomCurrentPercent = 0;
+                double topLoad = 6553.6;
+                double bottomLoad = 0;
                 // 18 passes from 6553.6 narrow the interval to 6553.6 / 2^18, about 0.025.
                 for (var cnt = 0; cnt <= 17; cnt++)
                 {
                     // Rounding depth shrinks as the bound grows: 3 digits under 100 kg, 2 under
                     // 500, otherwise 1, so small payloads keep usable precision.
-                    var digits = (topCurrentPercent < 100) ? 3 : ((topCurrentPercent < 500) ? 2 : 1);
-                    UserLoad = Math.Round((topCurrentPercent - bottomCurrentPercent) / 2 + bottomCurrentPercent, digits);
+                    var digits = (topLoad < 100) ? 3 : ((topLoad < 500) ? 2 : 1);
+                    UserLoad = Math.Round((topLoad - bottomLoad) / 2 + bottomLoad, digits);
                     CheckSystemLimits(percentage / 100.0);
                     if (LimitExceeded)
                     {
-                        topCurrentPercent = UserLoad;
+                        topLoad = UserLoad;
                     }
                     else
                     {
-                        bottomCurrentPercent = UserLoad;
+                        bottomLoad = UserLoad;
                     }
                 }
-                UserLoad = bottomCurrentPercent;
+                UserLoad = bottomLoad;
             }
         }
 
