@@ -354,11 +354,11 @@ namespace DALSAFEN.Eval.Shock.ViewModels
             var mt = SystemData.Vibrator.BodyMass;
             var mm = SystemData.Vibrator.ArmatureMass + UserLoad;
             var kf = SystemData.Vibrator.ShockForceFactor;
-            var min = SystemData.Vibrator.ShockMidBandMinZ;
+            var minZ = SystemData.Vibrator.ShockMidBandMinZ;
             double displacement;
             double prePostDisplacement;
             double totalMomentum;
-            double generator;
+            double impedance;
             double prePostDuration;
             if (SystemData.Vibrator.ShockForceCoefficients)
             {
@@ -376,7 +376,7 @@ namespace DALSAFEN.Eval.Shock.ViewModels
                 // pre/post pulse.
                 totalMomentum = Units.Gravity * TotalAcceleration * PulseDuration / 1000 / Math.PI;
                 displacement = Math.Pow(totalMomentum, 2) / (Units.Gravity * TotalAcceleration) * 1000;
-                generator = Math.Sqrt(Math.Pow(1 / Math.PI * (kf * kf / 2) * (PulseDuration / 1000) / mm, 2) + (min * min));
+                impedance = Math.Sqrt(Math.Pow(1 / Math.PI * (kf * kf / 2) * (PulseDuration / 1000) / mm, 2) + (minZ * minZ));
             }
             else
             {
@@ -384,7 +384,7 @@ namespace DALSAFEN.Eval.Shock.ViewModels
                 // quantity.
                 totalMomentum = Units.Gravity * TotalAcceleration * PulseDuration / 1000 / 4;
                 displacement = Units.Gravity * TotalAcceleration * Math.Pow(PulseDuration / 1000, 2) / 4 * 1000 * 0.4691358024691358;
-                generator = Math.Sqrt(Math.Pow(0.25 * (kf * kf / 2) * (PulseDuration / 1000) / mm, 2) + (min * min));
+                impedance = Math.Sqrt(Math.Pow(0.25 * (kf * kf / 2) * (PulseDuration / 1000) / mm, 2) + (minZ * minZ));
             }
 
             //effect of pre/post pulses
@@ -421,9 +421,9 @@ namespace DALSAFEN.Eval.Shock.ViewModels
             // Current is force divided by the force factor; the GnToMs division brings kf into the
             // unit system of TotalForce.
             TotalCurrent = TotalForce * Units.Strength / (kf / Units.GnToMs);
-            // Voltage is the armature impedance estimate times current; generator combines the
+            // Voltage is the armature impedance estimate times current; the estimate combines the
             // back-EMF term with the minimum mid-band impedance in quadrature.
-            TotalVoltage = generator * TotalCurrent;
+            TotalVoltage = impedance * TotalCurrent;
             SetProfileDescription();
         }
 
