@@ -381,19 +381,19 @@ namespace DALSAFEN.Eval.Shock.ViewModels {
 
                 // Starts Word through its COM class id, so no project reference is needed at the
                 // call site.
-                var application2 = (Word.Application) Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("000209FF-0000-0000-C000-000000000046")));
-                application2.Visible = true;
+                var wordApplication = (Word.Application) Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("000209FF-0000-0000-C000-000000000046")));
+                wordApplication.Visible = true;
 
-                application = application2;
-                var documents = application2.Documents;
+                application = wordApplication;
+                var documents = wordApplication.Documents;
                 // Type.Missing lets Word use its defaults for the optional Add arguments; they are
                 // passed by ref as the interop signature needs.
-                object _ref = System.Type.Missing;
-                object _ref2 = System.Type.Missing;
+                object template = System.Type.Missing;
+                object newTemplate = System.Type.Missing;
                 var documentTemplateType = System.Type.Missing;
                 var visible = System.Type.Missing;
 
-                newDoc = documents.Add(ref _ref, ref _ref2, ref documentTemplateType, ref visible);
+                newDoc = documents.Add(ref template, ref newTemplate, ref documentTemplateType, ref visible);
                 newDoc.Activate();
 
                 // Saves the user's clipboard because the export passes the picture through the
