@@ -18,8 +18,7 @@ namespace DALSAFEN.Eval.Shock.Reports
             this.Units = shockViewModel.Units;
 
             this.VibratorDescription = systemData.Vibrator.Description;
-            var tmpDesc = systemData.Amplifier.Description;
-            this.AmplifierDescription = string.Format("DWA-{0} \u2013 {1} kVA", tmpDesc, systemData.Amplifier.TotalKVA);
+            this.AmplifierDescription = string.Format("DWA-{0} \u2013 {1} kVA", systemData.Amplifier.Description, systemData.Amplifier.TotalKVA);
             this.TrunnionType = this.ShockViewModel.IsIsolatedTrunnion ? "ISOLATED" : "NON-ISOLATED";
 
             this.UserTestLoad = this.ShockViewModel.UserLoad;
