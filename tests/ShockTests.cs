@@ -9,7 +9,7 @@ using DALSAFEN.Eval.Shock.Data;
 using DALSAFEN.Eval.Shock.ViewModels;
 using Xunit;
 
-// The shock module (004) through ShockViewModel, ShockReportsViewModel and ShockMatrixViewModel on the
+// The shock module through ShockViewModel, ShockReportsViewModel and ShockMatrixViewModel on the
 // shipped system 'Tremola TS-120' (TV-120 vibrator: 90 kg armature, 8500 kg body, 2000 kg payload, shock
 // coils with a force factor of 20 ln(field) - 32.1, 0.15 ohm minimum impedance; TA-M40 amplifier at a
 // 160 V shock tap: 160 V and 2000 A), with WPF absent.
@@ -109,7 +109,7 @@ public class ShockTests
     {
         var shock = Evaluated();
 
-        // The search the user load matrix runs (the Maximum User Load dialog's search is 001's).
+        // The search the user load matrix runs (the Maximum User Load dialog's search is the shared layer's).
         shock.CalculateMaxUserLoad(80);
         double load = shock.UserLoad;
         Assert.Equal(33.575, load);
