@@ -16,7 +16,7 @@ namespace DALSAFEN.MVVM
 	public class AwaitableDelegateCommand : AwaitableDelegateCommand<object>, IAsyncCommand
 	{
 		/// <summary>
-		/// initializes a new instance of the <see cref="DALSAFEN::MVVM::AwaitableDelegateCommand" /> class that can always execute
+		/// initializes a new instance of the <see cref="AwaitableDelegateCommand" /> class that can always execute
 		/// </summary>
 		/// <param name="executeMethod">The method you want called when the command it bound to executes.</param>
 		public AwaitableDelegateCommand(Func<Task> executeMethod) : base(o => executeMethod())
@@ -25,7 +25,7 @@ namespace DALSAFEN.MVVM
 		}
 
 		/// <summary>
-		/// initializes a new instance of the <see cref="DALSAFEN::MVVM::AwaitableDelegateCommand" /> class
+		/// initializes a new instance of the <see cref="AwaitableDelegateCommand" /> class
 		/// </summary>
 		/// <param name="executeMethod">The method you want called when the command it bound to executes.</param>
 		/// <param name="canExecuteMethod">The method called to see if the command can exeute.  This determine whether the owner object should be enabled or disabled.</param>
@@ -71,7 +71,7 @@ namespace DALSAFEN.MVVM
         #region Constructors
 
         /// <summary>
-        /// initializes a new instance of the <see cref="DALSAFEN::MVVM::AwaitableDelegateCommand{T}" /> class that can always execute
+        /// initializes a new instance of the <see cref="AwaitableDelegateCommand{T}" /> class that can always execute
         /// </summary>
         /// <param name="executeMethod">The method you want called when the command it bound to executes.</param>
         public AwaitableDelegateCommand(Func<T, Task> executeMethod) : this(executeMethod, null)
@@ -79,7 +79,7 @@ namespace DALSAFEN.MVVM
         }
 
         /// <summary>
-        /// initializes a new instance of the <see cref="DALSAFEN::MVVM::AwaitableDelegateCommand{T}" /> class
+        /// initializes a new instance of the <see cref="AwaitableDelegateCommand{T}" /> class
         /// </summary>
         /// <param name="executeMethod">The method you want called when the command it bound to executes.</param>
         /// <param name="canExecuteMethod">The method called to see if the command can exeute.  This determine whether the owner object should be enabled or disabled.</param>
@@ -129,7 +129,7 @@ namespace DALSAFEN.MVVM
 		/// Determines whether this command can execute in its current state.
 		/// </summary>    
 		/// <returns>
-		/// this <see cref="DALSAFEN::MVVM::AwaitableDelegateCommand{T}"/> object can execute.  true if this command can be executed; otherwise, false.
+		/// this <see cref="AwaitableDelegateCommand{T}"/> object can execute.  true if this command can be executed; otherwise, false.
 		/// </returns>
 		public bool CanExecute(T parameter)
 		{
@@ -206,14 +206,14 @@ namespace DALSAFEN.MVVM
     public class DelegateCommand : DelegateCommand<object>, ISyncCommand
     {
         /// <summary>
-        /// initializes a new instance of the <see cref="DALSAFENPfc::DALSAFEN::MVVM::DelegateCommand" /> class that can always execute
+        /// initializes a new instance of the <see cref="DelegateCommand" /> class that can always execute
         /// </summary>
         /// <param name="executeMethod">The method you want called when the command it bound to executes.</param>
         public DelegateCommand(Action executeMethod) : base(o => executeMethod())
         { }
 
         /// <summary>
-        /// initializes a new instance of the <see cref="DALSAFENPfc::DALSAFEN::MVVM::DelegateCommand" /> class
+        /// initializes a new instance of the <see cref="DelegateCommand" /> class
         /// </summary>
         /// <param name="executeMethod">The method you want called when the command it bound to executes.</param>
         /// <param name="canExecuteMethod">The method called to see if the command can exeute.  This determine whether the owner object should be enabled or disabled.</param>
@@ -245,7 +245,7 @@ namespace DALSAFEN.MVVM
         #region Constructors
 
         /// <summary>
-        /// initializes a new instance of the <see cref="DALSAFENPfc::DALSAFEN::MVVM::DelegateCommand{T}" /> class that can always execute
+        /// initializes a new instance of the <see cref="DelegateCommand{T}" /> class that can always execute
         /// </summary>
         /// <param name="executeMethod">The method you want called when the command it bound to executes.</param>
         public DelegateCommand(Action<T> executeMethod) : this(executeMethod, null)
@@ -253,7 +253,7 @@ namespace DALSAFEN.MVVM
         }
 
         /// <summary>
-        /// initializes a new instance of the <see cref="DALSAFENPfc::DALSAFEN::MVVM::DelegateCommand{T}" /> class
+        /// initializes a new instance of the <see cref="DelegateCommand{T}" /> class
         /// </summary>
         /// <param name="executeMethod">The method you want called when the command it bound to executes.</param>
         /// <param name="canExecuteMethod">The method called to see if the command can exeute.  This determine whether the owner object should be enabled or disabled.</param>
@@ -303,7 +303,7 @@ namespace DALSAFEN.MVVM
 		/// Determines whether this command can execute in its current state.
 		/// </summary>    
 		/// <returns>
-		/// This <see cref="DALSAFENPfc::DALSAFEN::MVVM::DelegateCommand{T}"/> object can execute.  true if this command can be executed; otherwise, false.
+		/// This <see cref="DelegateCommand{T}"/> object can execute.  true if this command can be executed; otherwise, false.
 		/// </returns>
 		public bool CanExecute(T parameter)
 		{
