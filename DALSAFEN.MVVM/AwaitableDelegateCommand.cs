@@ -381,8 +381,7 @@ namespace DALSAFEN.MVVM
         public static void RaiseCanExecuteChanged(this ICommand command)
         {
             // Commands that do not implement IRaiseCanExecuteChanged are silently skipped.
-            IRaiseCanExecuteChanged raiseCanExecuteChanged = command as IRaiseCanExecuteChanged;
-            raiseCanExecuteChanged?.RaiseCanExecuteChanged();
+            (command as IRaiseCanExecuteChanged)?.RaiseCanExecuteChanged();
         }
     }
 
