@@ -9,7 +9,6 @@ namespace DALSAFEN.MVVM
 	/// This command allows you to specify an awaitable action.
 	///
 	/// It provides a way to be bound to commands and have the commands executed when a button is clicked.
-	/// It provides a way to be bound to commands and have the commands executed when a button is clicked.
 	///
 	/// It will also automatically disable itself when the command delegate is being executed so that buttons and menus get disabled automatically.
 	/// </summary>
@@ -38,7 +37,6 @@ namespace DALSAFEN.MVVM
     /// <summary>
     /// This command allows you to specify an awaitable action.
     /// 
-    /// It provides a way to be bound to commands and have the commands executed when a button is clicked.
     /// It provides a way to be bound to commands and have the commands executed when a button is clicked.
     ///
     /// It will also automatically disable itself when the command delegate is being executed so that buttons and menus get disabled automatically.
