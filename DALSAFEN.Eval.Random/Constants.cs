@@ -1,12 +1,11 @@
 namespace DALSAFEN.Eval.Random
 {
     /// <summary>
-    /// File extensions of the Random tab (without the dot): the project files the main window opens in
+    /// File extension of the Random tab (without the dot): the project files the main window opens in
     /// this tab are .vpo files.
     /// </summary>
     internal static class Constants
     {
-        public const string SEQUENCE_FILE_EXT = "vpo";
         public const string RANDOM_PROFILE_FILE_EXT = "vpo";
     }
 }

@@ -18,7 +18,7 @@ namespace DALSAFEN.Eval.Random.ViewModels
         public RandomViewModel() : base()
         {
             ProfileType = ProfileType.Random;
-            ProjectFileFilter = "GenEval Random Profile Files (*." + Constants.SEQUENCE_FILE_EXT + ")|*." + Constants.RANDOM_PROFILE_FILE_EXT;
+            ProjectFileFilter = "GenEval Random Profile Files (*." + Constants.RANDOM_PROFILE_FILE_EXT + ")|*." + Constants.RANDOM_PROFILE_FILE_EXT;
             Units = new RandomUnits();
             ProfileViewModel = new RandomProfileViewModel(Units);
         }
