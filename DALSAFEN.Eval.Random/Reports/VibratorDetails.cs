@@ -22,8 +22,8 @@ namespace DALSAFEN.Eval.Random.Reports
         private readonly double _randomImpedance;
         private readonly double _randomForce;
         private readonly double _randomAccel;
-        private readonly double _randomAccelnChG;
-        private readonly double _randomAccelnChV;
+        private readonly double _randomAccelAmps;
+        private readonly double _randomAccelVolts;
         private readonly double _velocityFactor;
         private readonly double _forceFactor;
         private readonly string _description;
@@ -64,8 +64,8 @@ namespace DALSAFEN.Eval.Random.Reports
             // about 707.
             _randomForce = AccelerationDva * TotalMass * (1 / Math.Sqrt(2));
             _randomAccel = RandomForce / TotalMass;
-            _randomAccelnChG = RandomAccel / RandomCurrent;
-            _randomAccelnChV = RandomAccel / RandomVoltage;
+            _randomAccelAmps = RandomAccel / RandomCurrent;
+            _randomAccelVolts = RandomAccel / RandomVoltage;
 
             var amps = randomViewModel.ExpandedFrequencyData.Max(x => x.Amps);
             var volts = randomViewModel.ExpandedFrequencyData.Max(x => x.Volts);
@@ -135,12 +135,12 @@ namespace DALSAFEN.Eval.Random.Reports
 
         public double RandomAccelAmps
         {
-            get { return _randomAccelnChG; }
+            get { return _randomAccelAmps; }
         }
 
         public double RandomAccelVolts
         {
-            get { return _randomAccelnChV; }
+            get { return _randomAccelVolts; }
         }
 
         public double VelocityFactor
