@@ -187,7 +187,7 @@ namespace DALSAFEN.Eval.Random.ViewModels
             // selects en-US; otherwise decimal commas are assumed.
             char delimiter = xml.Value.Contains(';') ? ';' : ',';
 
-            CultureInfo inv = CultureInfo.GetCultureInfo(xml.Value.Contains('.') ? "en-US" : "en-DE");
+            CultureInfo culture = CultureInfo.GetCultureInfo(xml.Value.Contains('.') ? "en-US" : "en-DE");
 
             string data;
             int index = 1;
@@ -198,9 +198,9 @@ namespace DALSAFEN.Eval.Random.ViewModels
                 string[] line = data.Split(delimiter);
 
                 //Parse the Frequency, PSD and Slope
-                double.TryParse(line[0], NumberStyles.Float, inv, out double f);
-                double.TryParse(line[1], NumberStyles.Float, inv, out double p);
-                double.TryParse(line[2], NumberStyles.Float, inv, out double s);
+                double.TryParse(line[0], NumberStyles.Float, culture, out double f);
+                double.TryParse(line[1], NumberStyles.Float, culture, out double p);
+                double.TryParse(line[2], NumberStyles.Float, culture, out double s);
 
                 ProfileData.Add(new ProfileData(f, p, s));
             }
@@ -408,12 +408,12 @@ namespace DALSAFEN.Eval.Random.ViewModels
             }
             else
             {
-                SlopeViewModel ssVM = new SlopeViewModel(ProfileData.ToList<IRandomData>(), SelectedIndex, Units);
-                OnShowView(new SlopeView(ssVM), true);
-                if (ssVM.Cancelled)
+                SlopeViewModel slopeViewModel = new SlopeViewModel(ProfileData.ToList<IRandomData>(), SelectedIndex, Units);
+                OnShowView(new SlopeView(slopeViewModel), true);
+                if (slopeViewModel.Cancelled)
                     return;
 
-                if (ssVM.AutoCalculate)
+                if (slopeViewModel.AutoCalculate)
                 {
                     DoCalculate();
                 }
@@ -433,7 +433,7 @@ namespace DALSAFEN.Eval.Random.ViewModels
                     // used. This means decimal commas only work with tab-separated files.
                     char delimiter = txt.Contains('\t') ? '\t' : ',';
 
-                    CultureInfo inv = CultureInfo.GetCultureInfo(txt.Contains('.') ? "en-US" : "en-DE");
+                    CultureInfo culture = CultureInfo.GetCultureInfo(txt.Contains('.') ? "en-US" : "en-DE");
 
                     ProfileData.Clear();
 
@@ -446,8 +446,8 @@ namespace DALSAFEN.Eval.Random.ViewModels
                         string[] line = l.Split(delimiter);
                         // A line without a second field (blank or a single column) holds no row.
                         if (line.Length < 2) continue;
-                        double.TryParse(line[0], NumberStyles.Float, inv, out double f);
-                        double.TryParse(line[1], NumberStyles.Float, inv, out double p);
+                        double.TryParse(line[0], NumberStyles.Float, culture, out double f);
+                        double.TryParse(line[1], NumberStyles.Float, culture, out double p);
                         ProfileData.Add(new ProfileData(f, p));
                     }
 
@@ -616,13 +616,13 @@ namespace DALSAFEN.Eval.Random.ViewModels
             }
 
             //Check Frequency and PSD Values. 
-            double freqtemp = 0;
+            double previousFrequency = 0;
             for (int i = 0; i < ProfileData.Count; i++)
             {
                 IRandomData psdData = ProfileData[i];
 
                 //If the Frequency value is less than the previous freq value or the Values are zero, then it errors.
-                if ((psdData.Frequency <= freqtemp) || (psdData.Frequency <= 0 && psdData.PSD > 0) ||
+                if ((psdData.Frequency <= previousFrequency) || (psdData.Frequency <= 0 && psdData.PSD > 0) ||
                     (psdData.Frequency > 0 && psdData.PSD <= 0) || double.IsNaN(psdData.PSD))
                 {
                     OnShowErrorMessage("Frequency and PSD values must be positive and nonzero; frequency values must be unique and sequential." +
@@ -631,7 +631,7 @@ namespace DALSAFEN.Eval.Random.ViewModels
                     return false;
                 }
 
-                freqtemp = psdData.Frequency;
+                previousFrequency = psdData.Frequency;
             }
 
             return true;
