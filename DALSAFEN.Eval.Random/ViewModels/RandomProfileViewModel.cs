@@ -129,7 +129,7 @@ namespace DALSAFEN.Eval.Random.ViewModels
                     d.PSD, d.Slope);
             }
 
-            string rvString = "" +
+            return "" +
                               "\r\nProfile\r\n" +
                               psd +
                               "\r\n" + Description +
@@ -146,14 +146,12 @@ namespace DALSAFEN.Eval.Random.ViewModels
                               "\r\nDmax = " + string.Format("{0:0.00}", Displacement / 2) + " " + Units.PtpDistance +
                               "\r\nDptp = " + string.Format("{0:0.00}", (Displacement)) + " " + Units.PtpDistance +
                               "\r\n\r\n";
-
-            return rvString;
         }
 
         // Read/Write to XML
         public override XElement ToXml()
         {
-            XElement xmlProfile = new XElement(new XElement("Profile"));
+            XElement xmlProfile = new XElement("Profile");
             xmlProfile.SetAttributeValue("Description", Description);
             xmlProfile.SetAttributeValue("CrestFactor", CrestFactor);
             xmlProfile.SetAttributeValue("UseLfRollOff", UseLfRollOff);
@@ -451,8 +449,7 @@ namespace DALSAFEN.Eval.Random.ViewModels
                         ProfileData.Add(new ProfileData(f, p));
                     }
 
-                    string name = Path.GetFileName(service.FileName);
-                    Description = "Profile '" + name + "' imported";
+                    Description = "Profile '" + Path.GetFileName(service.FileName) + "' imported";
 
                     SetFrequencyBand();
                     CrestFactor = 3;
