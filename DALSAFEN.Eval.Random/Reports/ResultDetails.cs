@@ -139,19 +139,19 @@ namespace DALSAFEN.Eval.Random.Reports
         {
             return "Vibrator Description: " + VibratorDescription +
                    ", Amplifier Description: " + AmplifierDescription +
-                   ("; (TrunnionType: " + string.Format("{0}, Field_Level: {1}%, UserTestLoad: {2}, userTestLoad = {3}", new object[] {TrunnionType, FieldLevel, UserTestLoad, Units.Mass})) +
+                   ("; (TrunnionType: " + string.Format("{0}, Field_Level: {1}%, UserTestLoad: {2}, userTestLoad = {3}", TrunnionType, FieldLevel, UserTestLoad, Units.Mass)) +
                    "); Coupling: " + Coupling +
                    ", Tx Ratio: " + TxRatio +
                    "; " +
-                   (!RandomViewModel.IsCustomerVersion ? string.Format("Vibrator Impedance: {0:0.00}{1}, Optimum Tap: {2:0.0}{3}", new object[] { VibratorImpedance, " Ohms", OptimumTap, " V" }) : "") +
-                   (!RandomViewModel.IsCustomerVersion ? string.Format(", Amplifier Impedance: {0:0.00}{1}, Optimum Ratio: {2:0.00}{3}", new object[] { AmplifierImpedance, " Ohms", OptimumRatio, ":1" }) : "") +
+                   (!RandomViewModel.IsCustomerVersion ? string.Format("Vibrator Impedance: {0:0.00}{1}, Optimum Tap: {2:0.0}{3}", VibratorImpedance, " Ohms", OptimumTap, " V") : "") +
+                   (!RandomViewModel.IsCustomerVersion ? string.Format(", Amplifier Impedance: {0:0.00}{1}, Optimum Ratio: {2:0.00}{3}", AmplifierImpedance, " Ohms", OptimumRatio, ":1") : "") +
                    "; " +
-                   string.Format("{0} Required: {1:0.00}{2}{3:0.00}{4}", new object[] { "Volts", RequiredVolts, ", Available: ", AvailableVolts, ", " }) +
-                   string.Format("{0} Required: {1:0.00}{2}{3:0.00}{4}", new object[] { "Amps", RequiredAmps, ", Available: ", AvailableAmps, ", " }) +
-                   string.Format("Force ({0}){1}{2:0.00}{3}{4:0.00}{5}", new object[] { Units.Force, " Required: ", RequiredForce, ", Available: ", AvailableForce, ", " }) +
-                   string.Format("Velocity ({0}){1}{2:0.00}{3}{4:0.00}{5}", new object[] { Units.Velocity, " Required: ", RequiredVelocity, ", Available: ", AvailableVelocity, ", " }) +
-                   string.Format("Acceleration ({0}){1}{2:0.00}{3}{4:0.00}{5}", new object[] { Units.Acceleration, " Required: ", RequiredAcceleration, ", Available: ", AvailableAcceleration, ", " }) +
-                   string.Format("Displacement ({0}){1}{2:0.00}{3}{4:0.00}{5}", new object[] { Units.Displacement, " Required: ", RequiredDisplacement, ", Available: ", AvailableDisplacement, "" }) +
+                   string.Format("{0} Required: {1:0.00}{2}{3:0.00}{4}", "Volts", RequiredVolts, ", Available: ", AvailableVolts, ", ") +
+                   string.Format("{0} Required: {1:0.00}{2}{3:0.00}{4}", "Amps", RequiredAmps, ", Available: ", AvailableAmps, ", ") +
+                   string.Format("Force ({0}){1}{2:0.00}{3}{4:0.00}{5}", Units.Force, " Required: ", RequiredForce, ", Available: ", AvailableForce, ", ") +
+                   string.Format("Velocity ({0}){1}{2:0.00}{3}{4:0.00}{5}", Units.Velocity, " Required: ", RequiredVelocity, ", Available: ", AvailableVelocity, ", ") +
+                   string.Format("Acceleration ({0}){1}{2:0.00}{3}{4:0.00}{5}", Units.Acceleration, " Required: ", RequiredAcceleration, ", Available: ", AvailableAcceleration, ", ") +
+                   string.Format("Displacement ({0}){1}{2:0.00}{3}{4:0.00}{5}", Units.Displacement, " Required: ", RequiredDisplacement, ", Available: ", AvailableDisplacement, "") +
                    ", Data Spectrum = " + DataSpectrum + 
                    ", Profile Band = " + ProfileBand + 
                    "" +
