@@ -14,76 +14,76 @@ namespace DALSAFEN.Eval.SoR.Reports
     {
         #region Fields
 
-        private readonly SoRViewModel fv;
-        private readonly Common.Units fw;
+        private readonly SoRViewModel _sorViewModel;
+        private readonly Common.Units _units;
 
-        private readonly string fx;
-        private readonly string fy;
-        private readonly string fz;
-        private readonly double ga;
-        private readonly string gb;
-        private readonly string gc;
-        private readonly double gd;
-        private readonly double ge;
-        private readonly double gf;
-        private readonly string gg;
-        private readonly double gh;
-        private readonly double gi;
-        private readonly double gj;
-        private readonly int gk;
-        private readonly double gl;
-        private readonly double gm;
-        private readonly double gn;
-        private readonly double go;
-        private readonly double gp;
-        private readonly double gq;
-        private readonly string gr;
+        private readonly string _vibratorDescription;
+        private readonly string _amplifierDescription;
+        private readonly string _trunnionType;
+        private readonly double _userTestLoad;
+        private readonly string _coupling;
+        private readonly string _txRatio;
+        private readonly double _profileDisplacement;
+        private readonly double _profileVelocity;
+        private readonly double _profileAcceleration;
+        private readonly string _profileSpectrum;
+        private readonly double _profileCrestFactor;
+        private readonly double _profileLfRollOff;
+        private readonly double _profileFrequencyDelta;
+        private readonly int _fieldLevel;
+        private readonly double _voltagePercent;
+        private readonly double _currentPercent;
+        private readonly double _velocityPercent;
+        private readonly double _forcePercent;
+        private readonly double _accelerationPercent;
+        private readonly double _displacementPercent;
+        private readonly string _errorMessage;
 
         public SystemEvaluation( SoRViewModel sorViewModel, SystemData systemData )
         {
-            fv = sorViewModel;
-            fw = sorViewModel.Units;
+            _sorViewModel = sorViewModel;
+            _units = sorViewModel.Units;
 
-            fx = systemData.Vibrator.Description;
-            fy = $"{systemData.Amplifier.Description} ({systemData.Amplifier.TotalKVA} KVA)";
-            fz = sorViewModel.IsIsolatedTrunnion ? "Isolated Trunnion" : "Non-Isolated Trunnion";
-            ga = sorViewModel.UserLoad;
+            _vibratorDescription = systemData.Vibrator.Description;
+            _amplifierDescription = $"{systemData.Amplifier.Description} ({systemData.Amplifier.TotalKVA} KVA)";
+            _trunnionType = sorViewModel.IsIsolatedTrunnion ? "Isolated Trunnion" : "Non-Isolated Trunnion";
+            _userTestLoad = sorViewModel.UserLoad;
 
-            gk = sorViewModel.FieldLevel;
+            _fieldLevel = sorViewModel.FieldLevel;
             // Exact equality with 1.0: any other ratio, even one a rounding step away, is reported
             // as transformer drive.
             var direct = systemData.Amplifier.Ratio.Equals( 1.0 );
-            gb = direct ? "Direct drive" : "Driven via a transformer";
+            _coupling = direct ? "Direct drive" : "Driven via a transformer";
             // The ratio text is only built for transformer drive; with direct drive TxRatio stays
             // null and ToString prints an empty line in its place.
             if ( !direct )
             {
-                gc = $"1 : {systemData.Amplifier.Ratio} ({sorViewModel.TapVolts}V tap)";
+                _txRatio = $"1 : {systemData.Amplifier.Ratio} ({sorViewModel.TapVolts}V tap)";
             }
 
             // Hard cast: throws InvalidCastException if the profile view model is not a
             // SoRProfileViewModel.
             var profile = ( SoRProfileViewModel )sorViewModel.ProfileViewModel;
-            gg = profile.FrequencyBand;
-            gh = profile.CrestFactor;
-            gi = profile.LfRollOff;
-            gj = profile.FrequencyDelta;
+            _profileSpectrum = profile.FrequencyBand;
+            _profileCrestFactor = profile.CrestFactor;
+            _profileLfRollOff = profile.LfRollOff;
+            _profileFrequencyDelta = profile.FrequencyDelta;
 
-            ge = sorViewModel.TotalVelocity;
-            gd = sorViewModel.TotalDisplacement;
-            gf = sorViewModel.TotalAcceleration;
-            gl = sorViewModel.VoltagePercent;
-            gm = sorViewModel.CurrentPercent;
-            gn = sorViewModel.VelocityPercent;
-            go = sorViewModel.ForcePercent;
-            gp = sorViewModel.AccelerationPercent;
-            gq = sorViewModel.DisplacementPercent;
+            _profileVelocity = sorViewModel.TotalVelocity;
+            _profileDisplacement = sorViewModel.TotalDisplacement;
+            _profileAcceleration = sorViewModel.TotalAcceleration;
+            _voltagePercent = sorViewModel.VoltagePercent;
+            _currentPercent = sorViewModel.CurrentPercent;
+            _velocityPercent = sorViewModel.VelocityPercent;
+            _forcePercent = sorViewModel.ForcePercent;
+            _accelerationPercent = sorViewModel.AccelerationPercent;
+            _displacementPercent = sorViewModel.DisplacementPercent;
 
             if ( sorViewModel.UserLoad > systemData.Vibrator.MaxPayLoad )
             {
                 // ErrorMessage is still null here, and concatenating null yields an empty string,
                 // so this line starts the message.
-                gr = ErrorMessage + $"Maximum Test Load {systemData.Vibrator.MaxPayLoad} {Units.Mass} Exceeded\r\n";
+                _errorMessage = ErrorMessage + $"Maximum Test Load {systemData.Vibrator.MaxPayLoad} {Units.Mass} Exceeded\r\n";
             }
 
             // These properties read fields set just above, so the percentages must be assigned
@@ -92,28 +92,28 @@ namespace DALSAFEN.Eval.SoR.Reports
                                        || ForcePercent > 80.0 || AccelerationPercent > 80.0 || DisplacementPercent > 80.0 )
             {
                 // A blank line separates this warning from an earlier one only when one exists.
-                // Since gr is built with +=, a null start simply begins the text.
+                // Since _errorMessage is built with +=, a null start simply begins the text.
                 if ( ErrorMessage != null )
                 {
-                    gr += "\r\n";
+                    _errorMessage += "\r\n";
                 }
 
-                gr += "Maximum Sine Drive Exceeded (80%)\r\n";
+                _errorMessage += "Maximum Sine Drive Exceeded (80%)\r\n";
             }
 
             // At this point the message may already hold earlier warnings, so a blank line is
             // added before the resonance notice when needed.
             if ( ErrorMessage != null )
             {
-                gr += "\r\n";
+                _errorMessage += "\r\n";
             }
 
             // Added unconditionally, so ErrorMessage is never null once construction finishes.
-            gr += "System Resonance Data not loaded\r\n";
+            _errorMessage += "System Resonance Data not loaded\r\n";
             // FieldLevel is compared against 100; any lower value gets a note.
             if ( FieldLevel < 100 )
             {
-                gr += "Field Level less than system maximum\r\n";
+                _errorMessage += "Field Level less than system maximum\r\n";
             }
         }
 
@@ -121,51 +121,51 @@ namespace DALSAFEN.Eval.SoR.Reports
 
         #region Properties
 
-        public SoRViewModel SorViewModel => fv;
+        public SoRViewModel SorViewModel => _sorViewModel;
 
-        public Common.Units Units => fw;
+        public Common.Units Units => _units;
 
-        public string VibratorDescription => fx;
+        public string VibratorDescription => _vibratorDescription;
 
-        public string AmplifierDescription => fy;
+        public string AmplifierDescription => _amplifierDescription;
 
-        public string TrunnionType => fz;
+        public string TrunnionType => _trunnionType;
 
-        public double UserTestLoad => ga;
+        public double UserTestLoad => _userTestLoad;
 
-        public string Coupling => gb;
+        public string Coupling => _coupling;
 
-        public string TxRatio => gc;
+        public string TxRatio => _txRatio;
 
-        public double ProfileDisplacement => gd;
+        public double ProfileDisplacement => _profileDisplacement;
 
-        public double ProfileVelocity => ge;
+        public double ProfileVelocity => _profileVelocity;
 
-        public double ProfileAcceleration => gf;
+        public double ProfileAcceleration => _profileAcceleration;
 
-        public string ProfileSpectrum => gg;
+        public string ProfileSpectrum => _profileSpectrum;
 
-        public double ProfileCrestFactor => gh;
+        public double ProfileCrestFactor => _profileCrestFactor;
 
-        public double ProfileLfRollOff => gi;
+        public double ProfileLfRollOff => _profileLfRollOff;
 
-        public double ProfileFrequencyDelta => gj;
+        public double ProfileFrequencyDelta => _profileFrequencyDelta;
 
-        public int FieldLevel => gk;
+        public int FieldLevel => _fieldLevel;
 
-        public double VoltagePercent => gl;
+        public double VoltagePercent => _voltagePercent;
 
-        public double CurrentPercent => gm;
+        public double CurrentPercent => _currentPercent;
 
-        public double VelocityPercent => gn;
+        public double VelocityPercent => _velocityPercent;
 
-        public double ForcePercent => go;
+        public double ForcePercent => _forcePercent;
 
-        public double AccelerationPercent => gp;
+        public double AccelerationPercent => _accelerationPercent;
 
-        public double DisplacementPercent => gq;
+        public double DisplacementPercent => _displacementPercent;
 
-        public string ErrorMessage => gr;
+        public string ErrorMessage => _errorMessage;
 
         #endregion Properties
 
