@@ -11,23 +11,23 @@ namespace DALSAFEN.Eval.SoR.Reports
     {
         #region Fields
 
-        private readonly double gs;
-        private readonly double gt;
-        private readonly double gu;
-        private readonly double gv;
-        private readonly double gw;
-        private readonly double gx;
-        private readonly double gy;
-        private readonly double gz;
-        private readonly double ha;
-        private readonly double hb;
-        private readonly double hc;
-        private readonly double hd;
-        private readonly double he;
-        private readonly double hf;
-        private readonly double hg;
-        private readonly string hh;
-        private readonly int hi;
+        private readonly double _armatureMass;
+        private readonly double _testLoadMass;
+        private readonly double _accelerationDva;
+        private readonly double _totalMass;
+        private readonly double _sineForce;
+        private readonly double _sorVoltage;
+        private readonly double _sorCurrent;
+        private readonly double _sorKva;
+        private readonly double _sorImpedance;
+        private readonly double _sorForce;
+        private readonly double _sorAccel;
+        private readonly double _sorAccelAmps;
+        private readonly double _sorAccelVolts;
+        private readonly double _velocityFactor;
+        private readonly double _forceFactor;
+        private readonly string _description;
+        private readonly int _fieldLevel;
 
         public VibratorDetails( SoRViewModel soRViewModel, SystemData systemData )
         {
@@ -36,16 +36,16 @@ namespace DALSAFEN.Eval.SoR.Reports
             var minFrequency = soRViewModel.ExpandedFrequencyData.Min( x => x.Frequency );
             var maxFrequency = soRViewModel.ExpandedFrequencyData.Max( x => x.Frequency );
 
-            hh = $"{systemData.Vibrator.Description} " +
+            _description = $"{systemData.Vibrator.Description} " +
                           $"from {minFrequency} to {maxFrequency} Hz";
 
-            gs = systemData.Vibrator.ArmatureMass;
-            gt = systemData.Vibrator.TestData.TestLoadMass;
-            gu = systemData.Vibrator.TestData.Acceleration;
+            _armatureMass = systemData.Vibrator.ArmatureMass;
+            _testLoadMass = systemData.Vibrator.TestData.TestLoadMass;
+            _accelerationDva = systemData.Vibrator.TestData.Acceleration;
             // These derived values read properties backed by fields set on the lines above, so the
             // assignment order matters.
-            gv = ArmatureMass + TestLoadMass;
-            gw = AccelerationDva * TotalMass;
+            _totalMass = ArmatureMass + TestLoadMass;
+            _sineForce = AccelerationDva * TotalMass;
 
             var sumOfAmpsSquares = 0.0;
             var sumOfVoltsSquares = 0.0;
@@ -58,65 +58,65 @@ namespace DALSAFEN.Eval.SoR.Reports
             // RMS over all points, for example amps 3 and 4 give sqrt((9+16)/2) ≈ 3.54. With an
             // empty list, the earlier Min call has already thrown.
             var items = soRViewModel.ExpandedFrequencyData.Count;
-            gy = Math.Sqrt( sumOfAmpsSquares / items );
-            gx = Math.Sqrt( sumOfVoltsSquares / items );
+            _sorCurrent = Math.Sqrt( sumOfAmpsSquares / items );
+            _sorVoltage = Math.Sqrt( sumOfVoltsSquares / items );
 
             // Volts times amps divided by 1000 gives kVA, for example 100 V × 50 A gives 5.0.
-            gz = SoRVoltage * SoRCurrent / 1000.0;
-            ha = SoRVoltage / SoRCurrent;
+            _sorKva = SoRVoltage * SoRCurrent / 1000.0;
+            _sorImpedance = SoRVoltage / SoRCurrent;
             // Divides by sqrt(2), converting a peak force to RMS.
-            hb = AccelerationDva * TotalMass * ( 1.0 / Math.Sqrt( 2.0 ) );
+            _sorForce = AccelerationDva * TotalMass * ( 1.0 / Math.Sqrt( 2.0 ) );
             // A zero TotalMass, or a zero RMS current or voltage below, gives Infinity or NaN
             // rather than an exception, because this is double division.
-            hc = SoRForce / TotalMass;
-            hd = SoRAccel / SoRCurrent;
-            he = SoRAccel / SoRVoltage;
+            _sorAccel = SoRForce / TotalMass;
+            _sorAccelAmps = SoRAccel / SoRCurrent;
+            _sorAccelVolts = SoRAccel / SoRVoltage;
             var maxAmps = soRViewModel.ExpandedFrequencyData.Max( x => x.Amps );
             var maxVolts = soRViewModel.ExpandedFrequencyData.Max( x => x.Volts );
             // The highest measured volts is taken as the velocity reference, scaled by 1000
             // relative to the test-data velocity.
-            hf = maxVolts / systemData.Vibrator.TestData.Velocity * 1000;
-            hg = soRViewModel.Units.GnToMs * AccelerationDva * TotalMass / maxAmps;
+            _velocityFactor = maxVolts / systemData.Vibrator.TestData.Velocity * 1000;
+            _forceFactor = soRViewModel.Units.GnToMs * AccelerationDva * TotalMass / maxAmps;
 
-            hi = soRViewModel.FieldLevel;
+            _fieldLevel = soRViewModel.FieldLevel;
         }
 
         #endregion Fields
 
         #region Properties
 
-        public double ArmatureMass => gs;
+        public double ArmatureMass => _armatureMass;
 
-        public double TestLoadMass => gt;
+        public double TestLoadMass => _testLoadMass;
 
-        public double AccelerationDva => gu;
+        public double AccelerationDva => _accelerationDva;
 
-        public double TotalMass => gv;
+        public double TotalMass => _totalMass;
 
-        public double SineForce => gw;
+        public double SineForce => _sineForce;
 
-        public double SoRVoltage => gx;
+        public double SoRVoltage => _sorVoltage;
 
-        public double SoRCurrent => gy;
+        public double SoRCurrent => _sorCurrent;
 
-        public double SoRKVA => gz;
+        public double SoRKVA => _sorKva;
 
-        public double SoRImpedance => ha;
+        public double SoRImpedance => _sorImpedance;
 
-        public double SoRForce => hb;
+        public double SoRForce => _sorForce;
 
-        public double SoRAccel => hc;
+        public double SoRAccel => _sorAccel;
 
-        public double SoRAccelAmps => hd;
+        public double SoRAccelAmps => _sorAccelAmps;
 
-        public double SoRAccelVolts => he;
+        public double SoRAccelVolts => _sorAccelVolts;
 
-        public double VelocityFactor => hf;
-        public double ForceFactor => hg;
+        public double VelocityFactor => _velocityFactor;
+        public double ForceFactor => _forceFactor;
 
-        public string Description => hh;
+        public string Description => _description;
 
-        public int FieldLevel => hi;
+        public int FieldLevel => _fieldLevel;
 
         #endregion Properties
     }
