@@ -8,7 +8,7 @@ using DALSAFEN.Eval.Random.Data;
 using DALSAFEN.Eval.Random.ViewModels;
 using Xunit;
 
-// The random module (003) through RandomViewModel and RandomProfileViewModel on the shipped systems
+// The random module through RandomViewModel and RandomProfileViewModel on the shipped systems
 // 'Tremola TS-36' (TV-36: 25 kg armature, 2200 kg body, 600 kg payload, tested 5 - 2000 Hz, random
 // ratings 70 gn and 3570 kgf, shock 100 gn) and 'Tremola TS-120' (TV-120, whose shock force
 // coefficients allow the field to be adjusted), with WPF absent.
@@ -75,7 +75,7 @@ public class RandomTests
         return tab;
     }
 
-    // ---- the jobs ----
+    // ---- what the tab does ----
 
     [Fact]
     public void RandomProfileIsEvaluatedAgainstTheSelectedSystem()
@@ -281,7 +281,7 @@ public class RandomTests
         }
     }
 
-    // ---- the rules beneath them ----
+    // ---- the calculations and checks beneath it ----
 
     // Two rising breakpoints with positive PSDs, a roll-off of 8 - 100 dB/octave when used, and a
     // crest factor of 1 - 12.

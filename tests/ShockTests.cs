@@ -74,7 +74,7 @@ public class ShockTests
         return matrix;
     }
 
-    // ---- the jobs ----
+    // ---- what the tab does ----
 
     [Fact]
     public void ShockPulseIsDefinedAndEvaluatedAgainstTheSystem()
@@ -267,7 +267,7 @@ public class ShockTests
         }
     }
 
-    // ---- the rules beneath them ----
+    // ---- the calculations and checks beneath it ----
 
     [Theory]
     [InlineData(0.5, 11, 10)]

@@ -8,7 +8,7 @@ using DALSAFEN.Eval.Sine.Data;
 using DALSAFEN.Eval.Sine.ViewModels;
 using Xunit;
 
-// The sine module (005) through SineViewModel and SineProfileViewModel on the shipped system
+// The sine module through SineViewModel and SineProfileViewModel on the shipped system
 // 'Tremola TS-36' (TV-36 vibrator: 25 kg armature, 2200 kg body, 600 kg payload, 51 mm stroke;
 // sine ratings 3670 kgf, 100 gn, 2.0 m/s), with WPF absent.
 public class SineTests
@@ -79,7 +79,7 @@ public class SineTests
             profile.ProfileData.Add(row);
     }
 
-    // ---- the jobs ----
+    // ---- what the tab does ----
 
     [Fact]
     public void SineProfileIsDefinedWithBlankFrequenciesWorkedOutAndEvaluatedAgainstTheSystem()
@@ -200,7 +200,7 @@ public class SineTests
         }
     }
 
-    // ---- the rules beneath them ----
+    // ---- the calculations and checks beneath it ----
 
     // A blank frequency is where the previous row's limit meets this row's, in either order: for a
     // pk-pk displacement d (mm), velocity v (m/s) and acceleration a (gn), v = pi f d and a = 2 pi f v.

@@ -10,7 +10,7 @@ using DALSAFEN.Eval.SoR.Data;
 using DALSAFEN.Eval.SoR.ViewModels;
 using Xunit;
 
-// The sine-on-random module (006) through SoRViewModel and SoRProfileViewModel on the shipped system
+// The sine-on-random module through SoRViewModel and SoRProfileViewModel on the shipped system
 // 'Tremola TS-36' (TV-36 vibrator: 25 kg armature, 2200 kg body, 600 kg payload, tested 5 - 2000 Hz;
 // random ratings 70 gn and 3570 kgf), and 'Tremola TS-120' where the field is lowered, with WPF absent.
 public class SoRTests
@@ -74,7 +74,7 @@ public class SoRTests
         return sor;
     }
 
-    // ---- the jobs ----
+    // ---- what the tab does ----
 
     [Fact]
     public void SineOnRandomProfileIsDefinedAndEvaluatedAgainstTheSystem()
@@ -208,7 +208,7 @@ public class SoRTests
         }
     }
 
-    // ---- the rules beneath them ----
+    // ---- the calculations and checks beneath it ----
 
     // The highest tone must end more than the frequency delta below the top of the random band,
     // a swept tone as well.
